@@ -1,0 +1,9 @@
+namespace PowerUI{
+	
+	/// <summary>
+	/// An event handler for when the width/height of an element changes.
+	/// </summary>
+	
+	public delegate void OnSizeChange();
+	
+}

@@ -1,0 +1,2 @@
+public class Root : DataContainer<Data.Root> {
+}
