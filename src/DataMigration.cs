@@ -2,7 +2,7 @@
  * Runs once-per-install upgrades when the scene starts, each step gated by a PlayerPrefs key that
  * holds the app name and bundle version and is written once the step is done. Old per-package,
  * package and timed-mode XML record files are copied into the current data store and persisted
- * with SaveContext. In Normal mode, owned packages then grant the original premium item and old
+ * with SaveContext. In Classic mode, owned packages then grant the original premium item and old
  * prefs keys are moved. The coin balance is traded for hints. Last, bought packages are mapped to
  * package set items. The steps run in the order written, and the later ones read Wallet state that
  * earlier ones may have changed.
@@ -15,7 +15,7 @@ using DataBuilder;
 using UnityEngine;
 
 using PriveLio;
-using PriveLio.Context;
+using static PriveLio.Context;
 
 using Data;
 
@@ -43,7 +43,7 @@ public class DataMigration : MonoBehaviour
 
 		// The coin step further down writes DataCoinMigrationVersion, so this block only runs on a
 		// launch where the coin step has not yet completed.
-		if(PackageHelper.currentMode == LevelMode.Normal)
+		if(PackageHelper.currentMode == PUZZLE_MODE.CLASSIC)
 		{
 		    // v2.0 package naming rule migration
 		    var isFirstSave2 = PlayerPrefs.HasKey("DataCoinMigrationVersion");

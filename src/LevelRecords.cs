@@ -184,7 +184,7 @@ public class LevelRecords
 
     public void Save(string fileName)
     {
-        TableRecord.SaveRecord<LevelRecords>(fileName, this, encrypt: true, compress: true, encode: false);
+        TableRecord.SaveRecord<LevelRecords>(fileName, this, encrypt: true);
     }
 
     /// <summary>

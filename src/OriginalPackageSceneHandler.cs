@@ -15,7 +15,7 @@ public class OriginalPackageSceneHandler : MonoBehaviour, IHandlerBase, IGameSce
     
     public int preparePackageCount = 14;
 
-    private List<Package> originalPackages = new List<Package>();
+    private List<PackageRow> originalPackages = new List<PackageRow>();
 
     void Awake()
     {
@@ -123,7 +123,7 @@ public class OriginalPackageSceneHandler : MonoBehaviour, IHandlerBase, IGameSce
     /// Reached from Package.OnClick_Self through SendMessage. The package must be stored before the
     /// scene change so the level scene can read it.
     /// </summary>
-    public void OnClick_package(Package package)
+    public void OnClick_package(PackageRow package)
     {
         Sound.Play("sfx3-btn-next");
 
@@ -139,7 +139,7 @@ public class OriginalPackageSceneHandler : MonoBehaviour, IHandlerBase, IGameSce
           GameObject package = Instantiate(packageMold) as GameObject;
           package.transform.parent = contentParent.transform;
           
-		  Package op = package.GetComponent<Package>();
+		  PackageRow op = package.GetComponent<PackageRow>();
           originalPackages.Add(op);
         }
     }

@@ -6,7 +6,7 @@ using PriveLio.Diagnostics;
 /// <summary>
 /// One row of the original package list: name, description, clear gauge and score.
 /// </summary>
-public class Package : MonoBehaviour {
+public class PackageRow : MonoBehaviour {
 	private GameObject parent;
     
 	public Data.Package data;

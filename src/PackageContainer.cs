@@ -295,7 +295,7 @@ public class PackageRecords
 
 	public void Save (string fileName)
 	{
-	    TableRecord.SaveRecord<PackageRecords>(fileName, this, encrypt: true, compress: true, encode: false);
+	    TableRecord.SaveRecord<PackageRecords>(fileName, this, encrypt: true);
 	}
 	
 	/// <summary>

@@ -20,7 +20,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	public tk2dUIScrollableArea scrollableArea;
 	public int prepareUnlockedPackageCount = 7;
 
-	List<Package> unlockedPackages = new List<Package>();
+	List<PackageRow> unlockedPackages = new List<PackageRow>();
 	float titleBaseWidth;
 
 	void Awake ( )
@@ -82,7 +82,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			Scene.SetBlur( Scene.SceneCamera, enable, new Color( 0.0f, 0.0f, 0.0f, 0.75f ) );
 	}
 
-	void OnClick_package ( Package package )
+	void OnClick_package ( PackageRow package )
 	{
 		Sound.Play( "sfx3-btn-next", 1.0f, 1.0f, false );
 		DataContainer<Data.Root>.Data.currentPackage = package.data;
@@ -168,7 +168,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		for ( int i = 0; i < purchasedPackages.Count; ++ i )
 		{
-			Package package = unlockedPackages[ i + freePackages.Count ];
+			PackageRow package = unlockedPackages[ i + freePackages.Count ];
 			if ( !package.gameObject.activeSelf )
 				continue;
 
@@ -213,7 +213,7 @@ public class PackageSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	{
 		for ( int i = 0; i < count; ++ i )
 		{
-			Package package = ( Instantiate( packageMold ) as GameObject ).GetComponent< Package >( );
+			PackageRow package = ( Instantiate( packageMold ) as GameObject ).GetComponent< PackageRow >( );
 			package.transform.parent = contentParent.transform;
 
 			unlockedPackages.Add( package );

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using PriveLio.Extentions;
-using PriveLio.Context;
+using static PriveLio.Context;
 using UnityEngine;
 using Data;
 
@@ -219,7 +219,7 @@ public class PlaytomicLeaderboard : SingletonMonoBehaviour<PlaytomicLeaderboard>
 	{		
 		string[] bestLevels = _allLevelRecordBest.Split(',');
 		int levels = bestLevels.Length - 1;
-		LevelTables levelTables = package.levelTables;
+		Data.LevelTables levelTables = package.levelTables;
 		int changedCount = 0;
 		for( int i = 0; i < levels; i++ )
 		{

@@ -1,2 +1,2 @@
-public class Root : DataContainer<Data.Root> {
+public class RootContainer : DataContainer<Data.Root> {
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using HOTween = Holoville.HOTween.HOTween;
 
 using PriveLio;
-using PriveLio.Context;
+using static PriveLio.Context;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 

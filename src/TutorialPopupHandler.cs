@@ -1,6 +1,6 @@
 using UnityEngine;
 using Data;
-using PriveLio.Context;
+using static PriveLio.Context;
 
 public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 {

@@ -1011,7 +1011,7 @@ namespace PowerUI.Css{
 		/// <summary>Renders this style.</summary>
 		public void Repaint(){
 			
-			if(Display==DisplayType.None || Visibility==VisibilityType.None){
+			if(Display==DisplayType.None || Visibility==VisibilityType.Hidden){
 				// Clear blocks:
 				ClearBlocks();
 				return;
@@ -1099,7 +1099,7 @@ namespace PowerUI.Css{
 		/// <summary>Populates vertices, UVs and indices arrays.</summary>
 		public void Render(){
 			
-			if(Display==DisplayType.None || Visibility==VisibilityType.None){
+			if(Display==DisplayType.None || Visibility==VisibilityType.Hidden){
 				return;
 			}
 			

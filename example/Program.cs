@@ -1,0 +1,164 @@
+// The start: a console host doing the engine's part. It boots the chosen app, runs frames and reads
+// typed commands (see README.md), printing the screen after each one.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+static class Program
+{
+	static int urlsShown, errorsShown;
+
+	static int Main(string[] args)
+	{
+		string app = Environment.GetEnvironmentVariable("GAME_APP") ?? "drawlineclassic";
+		string data = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Directory.GetCurrentDirectory(), "data");
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--app") app = args[i + 1];
+			else if (args[i] == "--data") data = args[i + 1];
+		}
+		Directory.CreateDirectory(data);
+		Resources.appFolder = app;
+		Application.persistentDataPath = Path.GetFullPath(data);
+		Boot();
+		Engine.Run(0.5f);
+		Print();
+		string line;
+		while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			try { if (!Run(line)) break; }
+			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+			Print();
+		}
+		PlayerPrefs.Save();
+		return 0;
+	}
+
+	// The objects the first scene file holds.
+	static void Boot()
+	{
+		Engine.BeginLoad();
+		var main = new GameObject("Main");
+		main.AddComponent<Camera>();
+		main.AddComponent<tk2dCamera>();
+		main.AddComponent<Director>();
+		main.AddComponent<RootContainer>();
+		Engine.EndLoad();
+	}
+
+	static bool Run(string line)
+	{
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (w[0])
+		{
+			case "send":
+				{
+					GameObject target = Find(w[1]);
+					object arg = null;
+					if (w.Length > 3 && w[3].StartsWith("@"))
+					{
+						GameObject item = Find(w[3].Substring(1));
+						arg = item.GetComponent<tk2dUIItem>();
+						if (arg == null) arg = item;
+					}
+					else if (w.Length > 3) arg = Value(w[3]);
+					target.SendMessage(w[2], arg);
+					Engine.Run(0.1f);
+					return true;
+				}
+			case "drag":
+				{
+					var points = w.Skip(1).Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToList();
+					foreach (Vector2 p in points) { Input.SetMouse(p, true); Engine.Step(); Engine.Step(); }
+					Input.SetMouse(points[points.Count - 1], false);
+					Engine.Run(0.1f);
+					return true;
+				}
+			case "key":
+				Input.PressKey(KeyCode.Escape);
+				Engine.Run(0.1f);
+				return true;
+			case "alert":
+				NativeDialog.Answer(w[1] == "yes");
+				Engine.Run(0.1f);
+				return true;
+			case "wait":
+				Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+				return true;
+			case "show":
+				return true;
+			case "quit":
+				return false;
+		}
+		Console.WriteLine("unknown command: " + w[0]);
+		return true;
+	}
+
+	// A path from a root; "name#2" is the third child of that name (copies of one prefab share it).
+	static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		Transform t = null;
+		foreach (string part in parts)
+		{
+			string[] n = part.Split('#');
+			int skip = n.Length > 1 ? int.Parse(n[1]) : 0;
+			IEnumerable<Transform> pool = t == null ? Engine.AllObjects.Where(g => g.transform.parent == null).Select(g => g.transform) : t.Cast<Transform>();
+			t = pool.Where(c => c.name == n[0]).Skip(skip).FirstOrDefault();
+			if (t == null) throw new Exception("no object " + path);
+		}
+		return t.gameObject;
+	}
+
+	static object Value(string s)
+	{
+		int i; float f; bool b;
+		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+		if (bool.TryParse(s, out b)) return b;
+		return s;
+	}
+
+	static void Print()
+	{
+		var sb = new StringBuilder();
+		sb.AppendLine("== scene: " + Scene.CurrentSceneName() + (Scene.IsPopupOpen() ? "  popup: " + Scene.CurrentPopupName() : ""));
+		foreach (GameObject root in Engine.AllObjects.Where(g => g.transform.parent == null && g.activeSelf && g.name != "Main" && g.GetComponent<Camera>() != null))
+		{
+			sb.AppendLine("[" + root.name + "]");
+			Texts(root.transform, root.name, sb);
+		}
+		if (NativeDialog.Current != null)
+		{
+			var d = NativeDialog.Current;
+			sb.AppendLine("dialog: " + d.title + " | " + d.message + " [" + d.ok + (d.cancel != null ? " / " + d.cancel : "") + "]");
+		}
+		for (; urlsShown < Application.openedURLs.Count; urlsShown++) sb.AppendLine("url: " + Application.openedURLs[urlsShown]);
+		for (; errorsShown < Debug.errors.Count; errorsShown++) sb.AppendLine("log error: " + Debug.errors[errorsShown]);
+		Console.Write(sb.ToString());
+	}
+
+	static void Texts(Transform t, string path, StringBuilder sb)
+	{
+		foreach (Transform child in t)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			string p = path + "/" + child.name;
+			string text = null;
+			var tm = child.GetComponent<TextMesh>();
+			if (tm != null) text = tm.text;
+			var tk = child.GetComponent<tk2dTextMesh>();
+			if (tk != null) text = tk.text;
+			if (!string.IsNullOrEmpty(text) && (child.renderer == null || child.renderer.enabled))
+				sb.AppendLine("  " + p.Substring(p.IndexOf('/') + 1) + ": " + text.Replace("\n", "\\n"));
+			Texts(child, p, sb);
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public struct Point
+{
+	public int x;
+	public int y;
+}

@@ -1,0 +1,4 @@
+// Stands in for the Chartboost SDK's ad component, named only as the type of Context.ChartBoost.
+namespace ChartboostSDK{
+	public class Chartboost:UnityEngine.MonoBehaviour{}
+}

@@ -1,0 +1,26 @@
+// Stands in for the Flurry analytics SDK: events and errors are recorded in lists (cleared on Engine.onReset).
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class FlurryAgent{
+	
+	public static readonly List<(string name,Dictionary<string,string> parameters,bool timed)> events=
+		new List<(string,Dictionary<string,string>,bool)>();
+	public static readonly List<(string id,string message)> errors=new List<(string,string)>();
+	
+	static FlurryAgent(){
+		Engine.onReset+=delegate(){
+			events.Clear();
+			errors.Clear();
+		};
+	}
+	
+	public static void LogEvent(string name,IDictionary<string,string> parameters=null,bool timed=false){
+		events.Add((name,parameters==null?new Dictionary<string,string>():new Dictionary<string,string>(parameters),timed));
+	}
+	
+	public static void LogError(string id,string message){
+		errors.Add((id,message));
+	}
+	
+}

@@ -1,0 +1,115 @@
+// Stands in for the Facebook SDK (FB, FBResult, Facebook.HttpMethod): a local sign-in service.
+// Login signs in one local user: FB.userId / FB.userName, by default the environment variables
+// FB_USER_ID / FB_USER_NAME or "100000000000001" / "Local User" (first and last name split at the first space).
+// API answers "me?fields=..." with that user's requested fields (id, name, first_name, last_name, picture),
+// "me/photos" POST with a new photo id; AppRequest records its request in FB.appRequests.
+// Sign-in state and records are cleared on Engine.onReset; the settings stay.
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Facebook{
+	public enum HttpMethod{ GET, POST }
+}
+
+public delegate void FacebookDelegate(FBResult result);
+
+public class FBResult{
+	/// <summary>The answer's JSON; empty when Error is set.</summary>
+	public string Text;
+	public string Error;
+	
+	public FBResult(string text,string error=null){
+		Text=text;
+		Error=error;
+	}
+}
+
+public static class FB{
+	
+	public static string userId=Environment.GetEnvironmentVariable("FB_USER_ID") ?? "100000000000001";
+	public static string userName=Environment.GetEnvironmentVariable("FB_USER_NAME") ?? "Local User";
+	/// <summary>The user's picture; empty means the default silhouette.</summary>
+	public static string pictureUrl=string.Empty;
+	
+	public class Request{
+		public string message, filters, data, title;
+		public string[] to, excludeIds;
+		public int? maxRecipients;
+	}
+	public static readonly List<Request> appRequests=new List<Request>();
+	static int photoCount;
+	
+	static FB(){
+		Engine.onReset+=delegate(){
+			IsLoggedIn=false;
+			UserId=string.Empty;
+			appRequests.Clear();
+			photoCount=0;
+		};
+	}
+	
+	public static bool IsLoggedIn{ get; private set; }
+	public static string UserId{ get; private set; }="";
+	
+	public static void Login(string scope,FacebookDelegate callback=null){
+		IsLoggedIn=true;
+		UserId=userId;
+		Answer(callback,new Dictionary<string,object>{{"is_logged_in",true},{"user_id",userId}});
+	}
+	
+	public static void Logout(){
+		IsLoggedIn=false;
+		UserId=string.Empty;
+	}
+	
+	public static void API(string query,Facebook.HttpMethod method,FacebookDelegate callback,WWWForm formData=null){
+		string[] parts=query.Split('?');
+		if(!IsLoggedIn){
+			Fail(callback,"not logged in");
+		}else if(parts[0]=="me" && method==Facebook.HttpMethod.GET){
+			int space=userName.IndexOf(' ');
+			Dictionary<string,object> user=new Dictionary<string,object>{
+				{"id",userId},
+				{"name",userName},
+				{"first_name",space<0?userName:userName.Substring(0,space)},
+				{"last_name",space<0?string.Empty:userName.Substring(space+1)},
+				{"picture",new Dictionary<string,object>{{"data",new Dictionary<string,object>{
+					{"url",pictureUrl},{"is_silhouette",pictureUrl==string.Empty}}}}}
+			};
+			string fields=parts.Length>1 && parts[1].StartsWith("fields=")?parts[1].Substring(7):"id,name";
+			Dictionary<string,object> answer=new Dictionary<string,object>();
+			foreach(string field in fields.Split(',')){
+				if(user.ContainsKey(field)){
+					answer[field]=user[field];
+				}
+			}
+			Answer(callback,answer);
+		}else if(parts[0]=="me/photos" && method==Facebook.HttpMethod.POST){
+			Answer(callback,new Dictionary<string,object>{{"id",(++photoCount).ToString()}});
+		}else{
+			Fail(callback,"unsupported request: "+query);
+		}
+	}
+	
+	public static void AppRequest(string message,string[] to=null,string filters="",string[] excludeIds=null,
+		int? maxRecipients=null,string data="",string title="",FacebookDelegate callback=null){
+		appRequests.Add(new Request{message=message,to=to,filters=filters,excludeIds=excludeIds,
+			maxRecipients=maxRecipients,data=data,title=title});
+		Answer(callback,new Dictionary<string,object>{{"request",appRequests.Count.ToString()},{"to",to ?? new string[0]}});
+	}
+	
+	static void Answer(FacebookDelegate callback,object answer){
+		if(callback!=null){
+			callback(new FBResult(JsonSerializer.Serialize(answer)));
+		}
+	}
+	
+	static void Fail(FacebookDelegate callback,string error){
+		if(callback!=null){
+			callback(new FBResult(string.Empty,error));
+		}
+	}
+	
+}
