@@ -8,7 +8,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static int urlsShown, errorsShown;
 
@@ -42,7 +42,7 @@ static class Program
 	}
 
 	// The objects the first scene file holds.
-	static void Boot()
+	public static void Boot()
 	{
 		Engine.BeginLoad();
 		var main = new GameObject("Main");
@@ -102,7 +102,7 @@ static class Program
 	}
 
 	// A path from a root; "name#2" is the third child of that name (copies of one prefab share it).
-	static GameObject Find(string path)
+	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split('/');
 		Transform t = null;

@@ -57,7 +57,7 @@ namespace UnityEngine
 		static void Write(LogType t, object m, string trace)
 		{
 			string s = m == null ? "Null" : m.ToString();
-			if (t == LogType.Error || t == LogType.Exception) errors.Add(s);
+			if (t == LogType.Error || t == LogType.Exception) errors.Add(trace == null ? s : s + "\n" + trace);
 			if (verbose) Console.Error.WriteLine((t == LogType.Log ? "" : t + ": ") + s + (t == LogType.Exception ? "\n" + trace : ""));
 			if (inside) return;
 			inside = true;
