@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class Program
 {
-	static int urlsShown, errorsShown;
+	static int urlsShown, errorsShown, uiShown;
 
 	static int Main(string[] args)
 	{
@@ -70,7 +70,7 @@ public static class Program
 					}
 					else if (w.Length > 3) arg = Value(w[3]);
 					target.SendMessage(w[2], arg);
-					Engine.Run(0.1f);
+					Engine.Run(0.5f);
 					return true;
 				}
 			case "drag":
@@ -78,16 +78,16 @@ public static class Program
 					var points = w.Skip(1).Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToList();
 					foreach (Vector2 p in points) { Input.SetMouse(p, true); Engine.Step(); Engine.Step(); }
 					Input.SetMouse(points[points.Count - 1], false);
-					Engine.Run(0.1f);
+					Engine.Run(0.5f);
 					return true;
 				}
 			case "key":
 				Input.PressKey(KeyCode.Escape);
-				Engine.Run(0.1f);
+				Engine.Run(0.5f);
 				return true;
 			case "alert":
 				NativeDialog.Answer(w[1] == "yes");
-				Engine.Run(0.1f);
+				Engine.Run(0.5f);
 				return true;
 			case "wait":
 				Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
@@ -130,6 +130,7 @@ public static class Program
 	{
 		var sb = new StringBuilder();
 		sb.AppendLine("== scene: " + Scene.CurrentSceneName() + (Scene.IsPopupOpen() ? "  popup: " + Scene.CurrentPopupName() : ""));
+		sb.AppendLine("theme: " + BMThemeHelper.ThemeName + "  volume: " + AudioListener.volume + "  banner: " + (AdMobHelper.IsBannerVisible ? "shown" : "none"));
 		foreach (GameObject root in Engine.AllObjects.Where(g => g.transform.parent == null && g.activeSelf && g.name != "Main" && g.GetComponent<Camera>() != null))
 		{
 			sb.AppendLine("[" + root.name + "]");
@@ -140,6 +141,8 @@ public static class Program
 			var d = NativeDialog.Current;
 			sb.AppendLine("dialog: " + d.title + " | " + d.message + " [" + d.ok + (d.cancel != null ? " / " + d.cancel : "") + "]");
 		}
+		var service = Social.Active as UnityEngine.SocialPlatforms.Local;
+		for (; service != null && uiShown < service.shownUICount; uiShown++) sb.AppendLine("game service: " + service.lastShownUI + " shown");
 		for (; urlsShown < Application.openedURLs.Count; urlsShown++) sb.AppendLine("url: " + Application.openedURLs[urlsShown]);
 		for (; errorsShown < Debug.errors.Count; errorsShown++) sb.AppendLine("log error: " + Debug.errors[errorsShown]);
 		Console.Write(sb.ToString());
@@ -156,6 +159,8 @@ public static class Program
 			if (tm != null) text = tm.text;
 			var tk = child.GetComponent<tk2dTextMesh>();
 			if (tk != null) text = tk.text;
+			var sw = child.GetComponent<IOSSwitch>();
+			if (sw != null) text = sw.IsOn ? "[on]" : "[off]";
 			if (!string.IsNullOrEmpty(text) && (child.renderer == null || child.renderer.enabled))
 				sb.AppendLine("  " + p.Substring(p.IndexOf('/') + 1) + ": " + text.Replace("\n", "\\n"));
 			Texts(child, p, sb);
