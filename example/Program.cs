@@ -50,6 +50,8 @@ public static class Program
 		main.AddComponent<tk2dCamera>();
 		main.AddComponent<Director>();
 		main.AddComponent<RootContainer>();
+		main.AddComponent<BGHandler>();
+		SceneAssets.Wire(main);
 		Engine.EndLoad();
 	}
 

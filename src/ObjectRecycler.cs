@@ -2,44 +2,55 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pool of copies of one prefab under a parent.
+/// Pool of copies of one prefab under a parent. Each copy carries a BMRecycler and is free while
+/// that one IsPrepared (state PREPARED and inactive).
 /// </summary>
 [System.Serializable]
 public class ObjectRecycler
 {
 	public GameObject prefab;
+	public int count = 1;
 
 	GameObject parent;
-	List<GameObject> objects = new List<GameObject>();
+	List<BMRecycler> objects = new List<BMRecycler>();
 
+	/// <summary>
+	/// Makes count free copies under the parent.
+	/// </summary>
 	public void Init(GameObject _parent)
 	{
 		parent = _parent;
+		while (objects.Count < count)
+			Create().Release();
 	}
 
 	/// <summary>
-	/// An inactive copy made active, or a new one.
+	/// A free copy made active, or a new one when none is free.
 	/// </summary>
 	public GameObject nextFree
 	{
 		get
 		{
-			GameObject go = objects.Find(o => !o.activeSelf);
-			if (go == null)
-			{
-				go = (GameObject)Object.Instantiate(prefab);
-				if (parent != null)
-					go.transform.parent = parent.transform;
-				objects.Add(go);
-			}
-			go.SetActive(true);
-			return go;
+			BMRecycler r = objects.Find(o => o != null && o.IsPrepared) ?? Create();
+			r.Reset();
+			return r.gameObject;
 		}
 	}
 
 	public void freeAll()
 	{
-		foreach (GameObject go in objects)
-			go.SetActive(false);
+		foreach (BMRecycler r in objects)
+			if (r != null)
+				r.Release();
+	}
+
+	BMRecycler Create()
+	{
+		GameObject go = (GameObject)Object.Instantiate(prefab);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		BMRecycler r = go.GetComponent<BMRecycler>() ?? go.AddComponent<BMRecycler>();
+		objects.Add(r);
+		return r;
 	}
 }
