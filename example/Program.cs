@@ -50,6 +50,7 @@ public static class Program
 		main.AddComponent<tk2dCamera>();
 		main.AddComponent<Director>();
 		main.AddComponent<RootContainer>();
+		main.AddComponent<DataMigration>();
 		Engine.EndLoad();
 	}
 
@@ -135,6 +136,7 @@ public static class Program
 			sb.AppendLine("[" + root.name + "]");
 			Texts(root.transform, root.name, sb);
 		}
+		if (AdMobHelper.IsBannerVisible) sb.AppendLine("ad banner: " + AdMobHelper.GetBannerHeightInPixel() + " px");
 		if (NativeDialog.Current != null)
 		{
 			var d = NativeDialog.Current;

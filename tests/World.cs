@@ -18,6 +18,7 @@ public static class World
 		typeof(PackageHelper), typeof(PriveLio.Wallet), typeof(Messenger<bool>), typeof(Singleton<UnityEngine.SocialPlatforms.PPrefs.PPrefsSocialPlatform>),
 		typeof(TutorialPopupHandler), typeof(TimeAttackPopupHandler), typeof(SocialInfo), typeof(CPManager), typeof(AutoSync),
 		typeof(AdMobHelper), typeof(PoweruiManager), typeof(DotsAnimation), typeof(TableRecord),
+		typeof(PromotionPlanner), typeof(Singleton<PackageContainer>),
 	};
 
 	// Each such field's first value: plain values come back, collections come back empty, others null.
@@ -88,6 +89,7 @@ public static class World
 	{
 		Boot(app);
 		Scene.SendMessage<TutorialSceneHandler>("Close");
+		Engine.Run(0.2f);
 		if (Scene.IsPopupOpen())
 			Scene.ClosePopup();
 		Engine.Run(0.2f);

@@ -57,6 +57,7 @@ namespace PriveLio
 			public FacebookContext facebook = new FacebookContext();
 			public SocialPlatformContext social = new SocialPlatformContext();
 			public UncleBillContext uncleBill = new UncleBillContext();
+			public string promotionURL;
 		}
 
 		public static class Info
@@ -74,6 +75,8 @@ namespace PriveLio
 			Context.SocialPlatformBase = settings.social;
 			Context.UncleBill = settings.uncleBill;
 			Context.UncleBill.storeType = settings.platform.storeType;
+			Store.UncleBill.Init(new StoreBilling(settings.platform.storeType));
+			PromotionPlanner.scheduleURL = settings.promotionURL;
 			Context.Flurry = new FlurryHelper();
 			Context.Etcetera = new EtceteraHelper();
 

@@ -2,12 +2,19 @@
 // Callbacks: Initialize answers null (ready; a real store passes an error text when it cannot start).
 // Purchase answers null: not paid (a real store passes the product id once it is paid; this one never does).
 // RestoreAllTransactions answers an empty array (nothing was ever bought). OpenStore and SearchStore open the
-// app's store pages through Application.OpenURL. Nothing here can be set to pay.
+// store's pages (Google Play, Amazon Appstore or App Store) through Application.OpenURL. Nothing here can be set to pay.
 using System;
 using UnityEngine;
+using PriveLio;
 using PriveLio.Store;
 
 public class StoreBilling:IBillingMethod{
+	
+	readonly PlatformContext.StoreType store;
+	
+	public StoreBilling(PlatformContext.StoreType store){
+		this.store=store;
+	}
 	
 	public void Initialize(Action<string> callback){
 		if(callback!=null){
@@ -30,11 +37,15 @@ public class StoreBilling:IBillingMethod{
 	}
 	
 	public void OpenStore(){
-		Application.OpenURL("market://details?id="+NativeInterface.GetBundleIdentifier());
+		string id=NativeInterface.GetBundleIdentifier();
+		Application.OpenURL(store==PlatformContext.StoreType.AmazonStore?"amzn://apps/android?p="+id
+			:store==PlatformContext.StoreType.AppStore?"itms-apps://itunes.apple.com/app/id"+Platform.Info.storeKey:"market://details?id="+id);
 	}
 	
 	public void SearchStore(string keyword){
-		Application.OpenURL("market://search?q="+WWW.EscapeURL(keyword));
+		string q=WWW.EscapeURL(keyword);
+		Application.OpenURL(store==PlatformContext.StoreType.AmazonStore?"amzn://apps/android?s="+q
+			:store==PlatformContext.StoreType.AppStore?"itms-apps://search.itunes.apple.com/WebObjects/MZSearch.woa/wa/search?term="+q:"market://search?q="+q);
 	}
 	
 }
