@@ -50,6 +50,7 @@ public static class Program
 		main.AddComponent<tk2dCamera>();
 		main.AddComponent<Director>();
 		main.AddComponent<RootContainer>();
+		main.AddComponent<DataMigration>();
 		main.AddComponent<BGHandler>();
 		SceneAssets.Wire(main);
 		Engine.EndLoad();
@@ -138,6 +139,7 @@ public static class Program
 			sb.AppendLine("[" + root.name + "]");
 			Texts(root.transform, root.name, sb);
 		}
+		if (AdMobHelper.IsBannerVisible) sb.AppendLine("ad banner: " + AdMobHelper.GetBannerHeightInPixel() + " px");
 		if (NativeDialog.Current != null)
 		{
 			var d = NativeDialog.Current;
