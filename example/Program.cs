@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Program
@@ -50,6 +51,8 @@ public static class Program
 		main.AddComponent<tk2dCamera>();
 		main.AddComponent<Director>();
 		main.AddComponent<RootContainer>();
+		main.AddComponent<AutoSync>();
+		main.AddComponent<ReviewHelper>();
 		Engine.EndLoad();
 	}
 
@@ -91,6 +94,14 @@ public static class Program
 				return true;
 			case "wait":
 				Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+				return true;
+			case "gui":
+				if (UnityEngine.Object.FindObjectOfType(typeof(PlatformTest)) == null)
+					((GameObject)UnityEngine.Object.Instantiate(Resources.Load("PlatformTest"))).transform.parent = GameObject.Find("Main").transform;
+				GUILayout.Press(line.Substring(3).Trim());
+				Engine.Step();
+				Console.WriteLine(w.Length == 1 ? "buttons: " + string.Join(" | ", GUILayout.lastButtons) : "console: " + PriveLio.DebugStreamer.message.Trim());
+				Engine.Run(0.1f);
 				return true;
 			case "show":
 				return true;
@@ -140,6 +151,7 @@ public static class Program
 			var d = NativeDialog.Current;
 			sb.AppendLine("dialog: " + d.title + " | " + d.message + " [" + d.ok + (d.cancel != null ? " / " + d.cancel : "") + "]");
 		}
+		if (PoweruiManager.isDisplayed) sb.AppendLine("page: " + Regex.Replace(PowerUI.UI.Html, "<[^>]*>|\\s+", " ").Trim());
 		for (; urlsShown < Application.openedURLs.Count; urlsShown++) sb.AppendLine("url: " + Application.openedURLs[urlsShown]);
 		for (; errorsShown < Debug.errors.Count; errorsShown++) sb.AppendLine("log error: " + Debug.errors[errorsShown]);
 		Console.Write(sb.ToString());

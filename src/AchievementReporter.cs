@@ -108,6 +108,7 @@ public class AchievementReporter {
             yield return 0;
         }
         
+        SyncAchievement(isForced);
         LeaderBoardReporter.SyncLeaderBoard();
     }
 }

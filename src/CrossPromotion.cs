@@ -38,7 +38,7 @@ public class CrossPromotion : MonoBehaviour
 	
 	public void OnClick()
 	{
-		if( PriveLio.Context.BMPlatform.storeType.ToString().Equals("GoogleStore") )
+		if( PriveLio.Context.BMPlatform.storeType.ToString().Equals("GooglePlay") )
 		{
 			Application.OpenURL("market://details?id=com.privelio."+GetBMGameAppName());
 		}

@@ -45,6 +45,15 @@ namespace PriveLio
 	}
 
 	/// <summary>
+	/// The web services' URLs (cross promotion and PowerUI pages); one not set is never requested.
+	/// </summary>
+	public class OnlineContext
+	{
+		[XmlAttribute]
+		public string cpDialog, cpIcon, notice, banner, interstitial, qna, coupon, leaderboard;
+	}
+
+	/// <summary>
 	/// The app's settings (Resources "Settings" of the app) and the device services built on them.
 	/// </summary>
 	public static class Platform
@@ -57,6 +66,7 @@ namespace PriveLio
 			public FacebookContext facebook = new FacebookContext();
 			public SocialPlatformContext social = new SocialPlatformContext();
 			public UncleBillContext uncleBill = new UncleBillContext();
+			public OnlineContext online = new OnlineContext();
 		}
 
 		public static class Info
@@ -81,6 +91,16 @@ namespace PriveLio
 			NativeInterface.bundleIdentifier = settings.bundleIdentifier;
 			Info.appName = settings.platform.appName.EN;
 			Info.storeKey = settings.storeKey;
+
+			OnlineContext online = settings.online;
+			CPManager.cpDialogURL = online.cpDialog ?? string.Empty;
+			CPManager.cpIconURL = online.cpIcon ?? string.Empty;
+			PoweruiManager.noticeURL = PoweruiManager.noticeAndroidURL = online.notice;
+			PoweruiManager.bannerURL = PoweruiManager.bannerAndroidURL = online.banner;
+			PoweruiManager.interstitialURL = PoweruiManager.interstitialAndroidURL = online.interstitial;
+			PoweruiManager.leaderboardURL = PoweruiManager.leaderboardAndroidURL = online.leaderboard;
+			PoweruiManager.qnaURL = online.qna;
+			PoweruiManager.couponURL = online.coupon;
 		}
 
 		/// <summary>
@@ -98,9 +118,17 @@ namespace PriveLio
 				callback();
 		}
 
+		/// <summary>
+		/// Signs in to the game service, then replays the scores and progress kept while offline.
+		/// </summary>
 		public static void InitSocialPlatform(bool silent, Action<bool> callback)
 		{
 			Social.localUser.Authenticate((bool success) => {
+				if (success)
+				{
+					SocialInfoReporter.SyncLeaderBoard();
+					SocialInfoReporter.SyncAchievements();
+				}
 				if (callback != null)
 					callback(success);
 			});

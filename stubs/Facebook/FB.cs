@@ -3,7 +3,8 @@
 // FB_USER_ID / FB_USER_NAME or "100000000000001" / "Local User" (first and last name split at the first space).
 // API answers "me?fields=..." with that user's requested fields (id, name, first_name, last_name, picture),
 // "me/photos" POST with a new photo id; AppRequest records its request in FB.appRequests.
-// Sign-in state and records are cleared on Engine.onReset; the settings stay.
+// The sign-in is kept on the device (PlayerPrefs key "FB.session", as the SDK keeps its token) until Logout;
+// records are cleared on Engine.onReset; the settings stay.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -43,25 +44,23 @@ public static class FB{
 	
 	static FB(){
 		Engine.onReset+=delegate(){
-			IsLoggedIn=false;
-			UserId=string.Empty;
 			appRequests.Clear();
 			photoCount=0;
 		};
 	}
 	
-	public static bool IsLoggedIn{ get; private set; }
-	public static string UserId{ get; private set; }="";
+	public static bool IsLoggedIn{ get{ return UserId!=string.Empty; } }
+	public static string UserId{ get{ return PlayerPrefs.GetString("FB.session",string.Empty); } }
 	
 	public static void Login(string scope,FacebookDelegate callback=null){
-		IsLoggedIn=true;
-		UserId=userId;
+		PlayerPrefs.SetString("FB.session",userId);
+		PlayerPrefs.Save();
 		Answer(callback,new Dictionary<string,object>{{"is_logged_in",true},{"user_id",userId}});
 	}
 	
 	public static void Logout(){
-		IsLoggedIn=false;
-		UserId=string.Empty;
+		PlayerPrefs.DeleteKey("FB.session");
+		PlayerPrefs.Save();
 	}
 	
 	public static void API(string query,Facebook.HttpMethod method,FacebookDelegate callback,WWWForm formData=null){

@@ -1,6 +1,7 @@
 // Stands in for the Playtomic game server's leaderboards: an in-memory store, cleared on Engine.onReset.
 // Save keeps one score per table and player (allowduplicates true adds another); List answers a table's
-// scores, those of options.playerid when it is set. Every call answers success.
+// scores, those of options.playerid when it is set. GameVars answers the variables the server is set up with
+// (GameVars.vars, none unless set). Every call answers success.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -59,6 +60,20 @@ public static class Playtomic{
 			List<PlayerScore> found=scores.FindAll(s=>s.table==options.table
 				&& (string.IsNullOrEmpty(options.playerid) || s.playerid==options.playerid)).ConvertAll(s=>s.Copy());
 			callback(found,found.Count,new PResponse{success=true});
+		}
+		
+	}
+	
+	public static class GameVars{
+		
+		public static readonly Dictionary<string,object> vars=new Dictionary<string,object>();
+		
+		static GameVars(){
+			Engine.onReset+=vars.Clear;
+		}
+		
+		public static void Load(Action<Dictionary<string,object>,PResponse> callback){
+			callback(new Dictionary<string,object>(vars),new PResponse{success=true});
 		}
 		
 	}

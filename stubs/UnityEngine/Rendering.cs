@@ -47,7 +47,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material shared;
 		bool inst;
-		public Material sharedMaterial { get { return shared; } set { shared = value; inst = false; } }
+		public Material sharedMaterial { get { return shared ?? (shared = new Material((Shader)null)); } set { shared = value; inst = false; } }
 		public Material material
 		{
 			get { if (!inst) { shared = shared == null ? new Material((Shader)null) : new Material(shared) { name = shared.name + " (Instance)" }; inst = true; } return shared; }
