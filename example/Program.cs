@@ -11,7 +11,7 @@ using UnityEngine;
 
 public static class Program
 {
-	static int urlsShown, errorsShown;
+	static int urlsShown, errorsShown, uiShown, sharesShown;
 
 	static int Main(string[] args)
 	{
@@ -151,7 +151,14 @@ public static class Program
 			var d = NativeDialog.Current;
 			sb.AppendLine("dialog: " + d.title + " | " + d.message + " [" + d.ok + (d.cancel != null ? " / " + d.cancel : "") + "]");
 		}
+		var service = Social.Active as UnityEngine.SocialPlatforms.Local;
+		if (service != null && service.shownUICount > uiShown)
+		{
+			uiShown = service.shownUICount;
+			sb.AppendLine("game service " + service.lastShownUI + ": scores " + string.Join(", ", service.scores.Select(s => s.Key + "=" + s.Value)) + "; achievements " + string.Join(", ", service.progress.Select(p => p.Key).Distinct()));
+		}
 		if (PoweruiManager.isDisplayed) sb.AppendLine("page: " + Regex.Replace(PowerUI.UI.Html, "<[^>]*>|\\s+", " ").Trim());
+		for (; sharesShown < Etcetera.shares.Count; sharesShown++) sb.AppendLine("share: " + Etcetera.shares[sharesShown].subject + " | " + Etcetera.shares[sharesShown].message.Replace("\n", "\\n"));
 		for (; urlsShown < Application.openedURLs.Count; urlsShown++) sb.AppendLine("url: " + Application.openedURLs[urlsShown]);
 		for (; errorsShown < Debug.errors.Count; errorsShown++) sb.AppendLine("log error: " + Debug.errors[errorsShown]);
 		Console.Write(sb.ToString());
