@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Data;
 using PriveLio;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.PPrefs;
 using Xunit;
 
