@@ -6,11 +6,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Program
 {
-	static int urlsShown, errorsShown, uiShown;
+	static int urlsShown, errorsShown, uiShown, sharesShown;
 
 	static int Main(string[] args)
 	{
@@ -51,6 +52,8 @@ public static class Program
 		main.AddComponent<Director>();
 		main.AddComponent<RootContainer>();
 		main.AddComponent<DataMigration>();
+		main.AddComponent<AutoSync>();
+		main.AddComponent<ReviewHelper>();
 		main.AddComponent<BGHandler>();
 		SceneAssets.Wire(main);
 		Engine.EndLoad();
@@ -94,6 +97,14 @@ public static class Program
 				return true;
 			case "wait":
 				Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+				return true;
+			case "gui":
+				if (UnityEngine.Object.FindObjectOfType(typeof(PlatformTest)) == null)
+					((GameObject)UnityEngine.Object.Instantiate(Resources.Load("PlatformTest"))).transform.parent = GameObject.Find("Main").transform;
+				GUILayout.Press(line.Substring(3).Trim());
+				Engine.Step();
+				Console.WriteLine(w.Length == 1 ? "buttons: " + string.Join(" | ", GUILayout.lastButtons) : "console: " + PriveLio.DebugStreamer.message.Trim());
+				Engine.Run(0.1f);
 				return true;
 			case "show":
 				return true;
@@ -146,7 +157,13 @@ public static class Program
 			sb.AppendLine("dialog: " + d.title + " | " + d.message + " [" + d.ok + (d.cancel != null ? " / " + d.cancel : "") + "]");
 		}
 		var service = Social.Active as UnityEngine.SocialPlatforms.Local;
-		for (; service != null && uiShown < service.shownUICount; uiShown++) sb.AppendLine("game service: " + service.lastShownUI + " shown");
+		if (service != null && service.shownUICount > uiShown)
+		{
+			uiShown = service.shownUICount;
+			sb.AppendLine("game service " + service.lastShownUI + ": scores " + string.Join(", ", service.scores.Select(s => s.Key + "=" + s.Value)) + "; achievements " + string.Join(", ", service.progress.Select(p => p.Key).Distinct()));
+		}
+		if (PoweruiManager.isDisplayed) sb.AppendLine("page: " + Regex.Replace(PowerUI.UI.Html, "<[^>]*>|\\s+", " ").Trim());
+		for (; sharesShown < Etcetera.shares.Count; sharesShown++) sb.AppendLine("share: " + Etcetera.shares[sharesShown].subject + " | " + Etcetera.shares[sharesShown].message.Replace("\n", "\\n"));
 		for (; urlsShown < Application.openedURLs.Count; urlsShown++) sb.AppendLine("url: " + Application.openedURLs[urlsShown]);
 		for (; errorsShown < Debug.errors.Count; errorsShown++) sb.AppendLine("log error: " + Debug.errors[errorsShown]);
 		Console.Write(sb.ToString());
