@@ -40,7 +40,8 @@ namespace PriveLio.Game.Plugin
 		}
 
 		/// <summary>
-		/// Raises each item of the wallet to its count in the backup; false when there is none.
+		/// Raises each consumable item of the wallet to its count in the backup (purchases come back
+		/// only through the store's restore); false when there is no backup.
 		/// </summary>
 		public static void LoadUserDataFromCloud(Action<bool> callback)
 		{
@@ -55,7 +56,7 @@ namespace PriveLio.Game.Plugin
 				{
 					string[] pair = entry.Split('=');
 					int missing = Convert.ToInt32(pair[1]) - Wallet.GetItemCount(pair[0]);
-					if (missing > 0)
+					if (missing > 0 && Wallet.Get(pair[0]).consumable)
 						Wallet.Gain(pair[0], missing);
 				}
 				callback(true);
