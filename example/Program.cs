@@ -144,13 +144,12 @@ public static class Program
 	{
 		var sb = new StringBuilder();
 		sb.AppendLine("== scene: " + Scene.CurrentSceneName() + (Scene.IsPopupOpen() ? "  popup: " + Scene.CurrentPopupName() : ""));
-		sb.AppendLine("theme: " + BMThemeHelper.ThemeName + "  volume: " + AudioListener.volume + "  banner: " + (AdMobHelper.IsBannerVisible ? "shown" : "none"));
+		sb.AppendLine("theme: " + BMThemeHelper.ThemeName + "  volume: " + AudioListener.volume + "  banner: " + (AdMobHelper.IsBannerVisible ? AdMobHelper.GetBannerHeightInPixel() + " px" : "none"));
 		foreach (GameObject root in Engine.AllObjects.Where(g => g.transform.parent == null && g.activeSelf && g.name != "Main" && g.GetComponent<Camera>() != null))
 		{
 			sb.AppendLine("[" + root.name + "]");
 			Texts(root.transform, root.name, sb);
 		}
-		if (AdMobHelper.IsBannerVisible) sb.AppendLine("ad banner: " + AdMobHelper.GetBannerHeightInPixel() + " px");
 		if (NativeDialog.Current != null)
 		{
 			var d = NativeDialog.Current;
