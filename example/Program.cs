@@ -134,6 +134,7 @@ public static class Program
 		{
 			sb.AppendLine("[" + root.name + "]");
 			Texts(root.transform, root.name, sb);
+			foreach (PuzzleCtrl puzzle in root.GetComponentsInChildren(typeof(PuzzleCtrl)).Cast<PuzzleCtrl>()) Board(puzzle, sb);
 		}
 		if (NativeDialog.Current != null)
 		{
@@ -143,6 +144,20 @@ public static class Program
 		for (; urlsShown < Application.openedURLs.Count; urlsShown++) sb.AppendLine("url: " + Application.openedURLs[urlsShown]);
 		for (; errorsShown < Debug.errors.Count; errorsShown++) sb.AppendLine("log error: " + Debug.errors[errorsShown]);
 		Console.Write(sb.ToString());
+	}
+
+	// A puzzle's board as text (legend in README.md).
+	static void Board(PuzzleCtrl puzzle, StringBuilder sb)
+	{
+		var cells = puzzle.GetComponentsInChildren(typeof(Cell)).Cast<Cell>().OrderBy(c => c.y).ThenBy(c => c.x).ToList();
+		if (cells.Count < 2) return;
+		Camera cam = Scene.FindCameraForObject(puzzle.gameObject);
+		Vector3 a = cam.WorldToScreenPoint(cells[0].transform.position), b = cam.WorldToScreenPoint(cells[1].transform.position);
+		sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  board: top-left cell at {0:0},{1:0}, pitch {2:0} px", a.x, a.y, b.x - a.x));
+		Func<FlowHole, bool, char> letter = (h, up) => (char)((up ? 'A' : 'a') + Array.IndexOf(Data.Const.FlowColors, h.color));
+		foreach (var row in cells.GroupBy(c => c.y))
+			sb.AppendLine("  " + string.Join(" ", row.Select(c => "" + (c.type == Cell.eType.BLOCK ? '#' : c.isMultiHole ? '*' : c.flowHole != null ? letter(c.flowHole, true) : c.startHole != null ? letter(c.startHole, false) : '.')
+				+ (c.listStartHole.Count > 1 ? letter(c.listStartHole[1], false) : " #+=%"[(int)c.type]))));
 	}
 
 	static void Texts(Transform t, string path, StringBuilder sb)

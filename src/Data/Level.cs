@@ -33,7 +33,8 @@ namespace Data
 	 * path: width*height digits, row-major from the top-left cell, each the Cell.eType value
 	 * (0 NORMAL, 1 BLOCK, 2 CROSS, 3 BRIDGE, 4 BEND). flow path: comma-separated cell indices
 	 * (y*width + x, y=0 is the top row) of that flow's solution, from one terminal to the other; its
-	 * first and last cells are the flow's terminals.
+	 * first and last cells are the flow's terminals. A cell ending several flows is a hub; bridge, cross
+	 * and bend cells lie inside the paths, a bridge or cross cell on up to two of them.
 	 */
 	public class Level : ContextHolder<Level.Record>
 	{
