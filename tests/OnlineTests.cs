@@ -235,7 +235,8 @@ public class OnlineTests
 		World.Tap("IntroScene", "OnClick_leaderBoard");
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(8, service.progress.Count);
-		Assert.Equal(new KeyValuePair<string, long>("drawlineclassic.total_stars", 7), service.scores.Single());
+		int stars = Package("classic_starter").levelTables.levels.Sum(l => l.CountStar(l.record.best));
+		Assert.Equal(new KeyValuePair<string, long>("drawlineclassic.total_stars", stars), service.scores.Single());
 		Assert.Equal("leaderboard", service.lastShownUI);
 		World.NoErrors();
 	}

@@ -81,7 +81,7 @@ public class RuleTests
 		Assert.Equal(-1, root.packageTables.trialPackages[0].timeAttack[0].record.count);
 		Assert.Same(root.packageTables.trialPackages[0], root.currentTimeAttackPacakge);
 
-		level.record.best = 5;
+		level.record.best = level.flows.Length + 1;
 		level.record.locked = false;
 		level.SaveContext();
 		root.packageTables.record.trialPackage = 2;
@@ -90,7 +90,7 @@ public class RuleTests
 
 		root = DataContainer<Data.Root>.Data;
 		level = PackageHelper.GetPackageByName("original1_old").levelTables.levels[1];
-		Assert.Equal(5, level.record.best);
+		Assert.Equal(level.flows.Length + 1, level.record.best);
 		Assert.False(level.record.locked);
 		Assert.Same(root.packageTables.trialPackages[2], root.currentTimeAttackPacakge);
 		Assert.Equal(1, level.CountStar(level.flows.Length * 2 + 1));
