@@ -9,7 +9,8 @@ using PriveLio;
 /// <summary>
 /// Gift schedules read through WWW from the app's promotionURL setting (none set: no gift), e.g.
 /// <schedules><plan id="spring" begin="2015-03-01" end="2015-04-01" text="A gift"><items><item item="hint_5"/></items></plan></schedules>
-/// A plan's items are shop items; its gift is their rewards, delivered once (remembered in PlayerPrefs).
+/// A plan's items are consumable shop items (purchases are never gifts); its gift is their rewards,
+/// delivered once (remembered in PlayerPrefs).
 /// </summary>
 public static class PromotionPlanner
 {
@@ -40,7 +41,11 @@ public static class PromotionPlanner
 				return;
 			PlayerPrefs.SetInt("PromotionPlanner.delivered." + id, 1);
 			foreach (Item i in items)
-				StoreService.GiveRewards(Context.UncleBill.GetShopItemByID(i.item), false);
+			{
+				ShopItem shopItem = Context.UncleBill.GetShopItemByID(i.item);
+				if (shopItem != null && shopItem.consumable)
+					StoreService.GiveRewards(shopItem, false);
+			}
 			PlayerPrefs.Save();
 		}
 	}

@@ -141,7 +141,7 @@ public class StoreTests
 		string schedule = Path.Combine(World.Data, "gifts.xml");
 		File.WriteAllText(schedule, "<schedules>" +
 			"<plan id=\"past\" begin=\"2000-01-01\" end=\"2001-01-01\" text=\"Too late\"><items><item item=\"hint_20\"/></items></plan>" +
-			"<plan id=\"now\" begin=\"2000-01-01\" end=\"2999-01-01\" text=\"Welcome back\"><items><item item=\"hint_5\"/></items></plan>" +
+			"<plan id=\"now\" begin=\"2000-01-01\" end=\"2999-01-01\" text=\"Welcome back\"><items><item item=\"hint_5\"/><item item=\"all_packages\"/></items></plan>" +
 			"</schedules>");
 		PromotionPlanner.scheduleURL = new Uri(schedule).AbsoluteUri;
 
@@ -156,6 +156,7 @@ public class StoreTests
 		World.Tap("GiftPopup", "OnClickOK");
 		Assert.False(Scene.IsPopupOpen());
 		Assert.Equal(5, Wallet.GetItemCount("Hint"));
+		Assert.False(UncleBill.IsRich);
 
 		World.Restart();
 		PromotionPlanner.scheduleURL = new Uri(schedule).AbsoluteUri;
