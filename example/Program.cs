@@ -66,24 +66,14 @@ public static class Program
 		{
 			case "send":
 				{
-					GameObject target = Find(w[1]);
-					object arg = null;
-					if (w.Length > 3 && w[3].StartsWith("@"))
-					{
-						GameObject item = Find(w[3].Substring(1));
-						arg = item.GetComponent<tk2dUIItem>();
-						if (arg == null) arg = item;
-					}
-					else if (w.Length > 3) arg = Value(w[3]);
-					target.SendMessage(w[2], arg);
+					object arg = w.Length < 4 ? null : w[3].StartsWith("@") ? Tapped(w[3].Substring(1)) : Value(w[3]);
+					Find(w[1]).SendMessage(w[2], arg);
 					Engine.Run(0.5f);
 					return true;
 				}
 			case "drag":
 				{
-					var points = w.Skip(1).Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToList();
-					foreach (Vector2 p in points) { Input.SetMouse(p, true); Engine.Step(); Engine.Step(); }
-					Input.SetMouse(points[points.Count - 1], false);
+					Drag(w.Skip(1).Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))));
 					Engine.Run(0.5f);
 					return true;
 				}
@@ -129,6 +119,22 @@ public static class Program
 			if (t == null) throw new Exception("no object " + path);
 		}
 		return t.gameObject;
+	}
+
+	// What a tap on that object hands its target: the object's tk2dUIItem, else the object.
+	public static object Tapped(string path)
+	{
+		GameObject item = Find(path);
+		object tk = item.GetComponent<tk2dUIItem>();
+		return tk ?? item;
+	}
+
+	// A finger pressed on the first point, moved over the others and lifted on the last.
+	public static void Drag(IEnumerable<Vector2> points)
+	{
+		Vector2 last = Vector2.zero;
+		foreach (Vector2 p in points) { Input.SetMouse(p, true); Engine.Step(); Engine.Step(); last = p; }
+		Input.SetMouse(last, false);
 	}
 
 	static object Value(string s)

@@ -12,15 +12,7 @@ public class PuzzleTests
 	{
 		Cell[] cells = Cells(puzzle);
 		Camera cam = Scene.FindCameraForObject(puzzle.gameObject);
-		Vector3 p = Vector3.zero;
-		foreach (int i in path)
-		{
-			p = cam.WorldToScreenPoint(cells[i].transform.position);
-			Input.SetMouse(p, true);
-			Engine.Step();
-			Engine.Step();
-		}
-		Input.SetMouse(p, false);
+		Program.Drag(path.Select(i => (Vector2)cam.WorldToScreenPoint(cells[i].transform.position)));
 		Engine.Run(0.1f);
 	}
 

@@ -105,15 +105,7 @@ public static class World
 	/// </summary>
 	public static void Tap(string target, string method, string item = null)
 	{
-		object arg = null;
-		if (item != null)
-		{
-			GameObject go = Find(item);
-			arg = go.GetComponent<tk2dUIItem>();
-			if (arg == null)
-				arg = go;
-		}
-		Find(target).SendMessage(method, arg);
+		Find(target).SendMessage(method, item == null ? null : Program.Tapped(item));
 		Engine.Run(0.1f);
 	}
 
