@@ -22,7 +22,6 @@ public static class Scene
 	static List<string> history = new List<string>();
 	static List<Popup> popups = new List<Popup>();
 	static List<GameObject> overlays = new List<GameObject>();
-	static Dictionary<Camera, Color> blurs = new Dictionary<Camera, Color>();
 	static GameObject current;
 	static MessageBlock messageBlock;
 	static SceneRunner runner;
@@ -188,10 +187,6 @@ public static class Scene
 
 	public static void SetBlur(Camera cam, bool enable, Color color)
 	{
-		if (enable)
-			blurs[cam] = color;
-		else
-			blurs.Remove(cam);
 	}
 
 	#region Block
@@ -271,7 +266,6 @@ public static class Scene
 		history.Clear();
 		popups.Clear();
 		overlays.Clear();
-		blurs.Clear();
 		current = null;
 		messageBlock = null;
 		IsBlocked = false;

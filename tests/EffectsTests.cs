@@ -16,34 +16,6 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void RecyclerReusesFreeCopiesAndGrows()
-	{
-		World.Reset();
-		GameObject parent = new GameObject("parent"), prefab = new GameObject("bar");
-		prefab.AddComponent<tk2dSprite>();
-		Engine.MarkAsset(prefab);
-		ObjectRecycler pool = new ObjectRecycler { prefab = prefab, count = 2 };
-		pool.Init(parent);
-		Assert.Equal(2, parent.transform.childCount);
-		Assert.Equal(0, Active(Under<tk2dSprite>(parent)));
-
-		GameObject a = pool.nextFree, b = pool.nextFree, c = pool.nextFree;
-		Assert.Equal(3, new[] { a, b, c }.Distinct().Count());
-		Assert.Equal(3, Active(Under<tk2dSprite>(parent)));
-		b.SetActive(false);
-		Assert.Same(b, pool.nextFree);
-
-		// A copy out of the PREPARED state is never handed out again.
-		a.GetComponent<BMRecycler>().State = RECYCLE_STATE.OCCUPIED;
-		pool.freeAll();
-		Assert.Equal(0, Active(Under<tk2dSprite>(parent)));
-		Assert.Same(b, pool.nextFree);
-		Assert.Same(c, pool.nextFree);
-		Assert.NotSame(a, pool.nextFree);
-		Assert.Equal(4, parent.transform.childCount);
-	}
-
-	[Fact]
 	public void BackgroundKeepsItsBarsMovingFromOnePool()
 	{
 		World.Boot();

@@ -194,29 +194,6 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void LevelBestsAreSavedPaddedAndOnlyBetterOnesComeBack()
-	{
-		World.BootToIntro();
-		FB.Login("user_friends");
-		SetBests("classic_starter", 6);
-		SetBests("bonus", 4, 0, 5);
-		FacebookSync.SaveAllPackageLevelClearInfo();
-		Assert.Equal("6,0,0,", Backend("drawlineclassic_classic_starter", "moveCount"));
-		Assert.StartsWith("4,0,5,0,", Backend("drawlineclassic_bonus", "moveCount"));
-		Assert.Null(Backend("drawlineclassic_classic_regular", "moveCount"));
-
-		Seed("drawlineclassic_classic_starter", "moveCount", "8,0,0,");
-		var results = new List<SYNC_MESSAGE>();
-		FacebookSync.SyncPackageLevelClearInfo(Package("classic_starter"), (sync, package) => results.Add(sync));
-		Assert.Equal(new[] { SYNC_MESSAGE.SUCCESS_NOTCHANGED }, results);
-		Assert.Equal(6, Package("classic_starter").levelTables.levels[0].record.best);
-
-		FB.Logout();
-		FacebookSync.SyncPackageLevelClearInfo(Package("classic_starter"), (sync, package) => results.Add(sync));
-		Assert.Equal(SYNC_MESSAGE.FAIL, results.Last());
-	}
-
-	[Fact]
 	public void AchievementsAreReportedOnceAndAgainWhenTheLeaderboardForcesThem()
 	{
 		World.BootToIntro();

@@ -296,25 +296,6 @@ public class PuzzleTests
 	}
 
 	[Fact]
-	public void TheSolutionShowsTheWholeBoardOnceBought()
-	{
-		PuzzleCtrl puzzle = Play();
-		World.Tap("PuzzlePlayScene/btnSolution", "OnBtnUseSolution");
-		Assert.NotNull(NativeDialog.Current);
-		NativeDialog.Answer(false);
-		Assert.Equal(0, puzzle.CalcFlowCount());
-
-		Wallet.Gain("Solution", 1);
-		World.Tap("PuzzlePlayScene/btnSolution", "OnBtnUseSolution");
-		Assert.Equal(Data.currentLevel.flows.Length, puzzle.CalcFlowCount());
-		Assert.Equal(100, (int)puzzle.CalcPipeRate());
-		Assert.True(Data.currentLevel.record.solution);
-		Assert.Equal(0, Wallet.GetItemCount("Solution"));
-		Assert.False(Scene.IsPopupOpen());
-		World.NoErrors();
-	}
-
-	[Fact]
 	public void AllFlowsJoinedWithEmptyCellsShowTheFillAlertAndAFullBoardClears()
 	{
 		PuzzleCtrl puzzle = Play(Custom(5, Rows, "0,1,2,3,4", "5,6,7,8,9", "10,11,12,13,14,19,18,17,16,15", "20,21,22,23,24"));

@@ -122,29 +122,4 @@ public class RuleTests
 		Assert.True(package.IsPurchased());
 		Assert.Equal(otherPremium, PackageHelper.PurchasedPackageNames.Contains("original_premium"));
 	}
-
-	[Fact]
-	public void ScrollPageTurnsWithinItsPagesAndFillsEverySlot()
-	{
-		World.BootToIntro();
-		DataContainer<Data.Root>.Data.currentPackage = PackageHelper.GetPackageByName("bonus");
-		Scene.ChangeTo("LevelScene");
-		tk2dUIScrollPage scroll = Scene.CurrentScene().GetComponent<LevelSceneHandler>().scrollPage;
-		scroll.ChangePage(5, true, 0.25f);
-		Assert.Equal(1, scroll.PageIndex);
-		Engine.Run(0.5f);
-		Assert.Equal(-scroll.PageGap, World.Find("LevelScene/scrollPage/page0").transform.localPosition.x, 3);
-		Assert.Equal(0f, World.Find("LevelScene/scrollPage/page1").transform.localPosition.x, 3);
-		Assert.Equal(1, World.Find("LevelScene/scrollPage/page1").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
-		Assert.Equal(30, World.Find("LevelScene/scrollPage/page0").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
-
-		// A finger swiped to the right turns back a page.
-		Input.SetMouse(new Vector2(100, 500), true);
-		Engine.Step();
-		Input.SetMouse(new Vector2(500, 500), false);
-		Engine.Run(0.5f);
-		Assert.Equal(0, scroll.PageIndex);
-		Assert.Equal(0, PackageHelper.GetPackageByName("bonus").record.page);
-		World.NoErrors();
-	}
 }

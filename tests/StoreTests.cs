@@ -193,6 +193,7 @@ public class StoreTests
 		World.Tap("PuzzlePlayScene/btnSolution", "OnBtnUseSolution");
 		World.Tap("PuzzlePlayScene/btnSolution", "OnBtnUseSolution");
 		Assert.True(solution.puzzleCtrl.solution);
+		Assert.Equal(100, (int)solution.puzzleCtrl.CalcPipeRate());
 		Assert.Equal(4, Wallet.GetItemCount("Solution"));
 		Assert.Equal("x 4", solution.textSolutions.text);
 		Assert.True(data.currentLevel.record.solution);

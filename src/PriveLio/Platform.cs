@@ -10,7 +10,6 @@ namespace PriveLio
 		{
 			GooglePlay,
 			AmazonStore,
-			AppStore,
 		}
 
 		public class LocalizedText

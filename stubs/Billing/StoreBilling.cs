@@ -2,7 +2,7 @@
 // Callbacks: Initialize answers null (ready; a real store passes an error text when it cannot start).
 // Purchase answers null: not paid (a real store passes the product id once it is paid; this one never does).
 // RestoreAllTransactions answers an empty array (nothing was ever bought). OpenStore and SearchStore open the
-// store's pages (Google Play, Amazon Appstore or App Store) through Application.OpenURL. Nothing here can be set to pay.
+// store's pages (Google Play or Amazon Appstore) through Application.OpenURL. Nothing here can be set to pay.
 using System;
 using UnityEngine;
 using PriveLio;
@@ -38,14 +38,12 @@ public class StoreBilling:IBillingMethod{
 	
 	public void OpenStore(){
 		string id=NativeInterface.GetBundleIdentifier();
-		Application.OpenURL(store==PlatformContext.StoreType.AmazonStore?"amzn://apps/android?p="+id
-			:store==PlatformContext.StoreType.AppStore?"itms-apps://itunes.apple.com/app/id"+Platform.Info.storeKey:"market://details?id="+id);
+		Application.OpenURL(store==PlatformContext.StoreType.AmazonStore?"amzn://apps/android?p="+id:"market://details?id="+id);
 	}
 	
 	public void SearchStore(string keyword){
 		string q=WWW.EscapeURL(keyword);
-		Application.OpenURL(store==PlatformContext.StoreType.AmazonStore?"amzn://apps/android?s="+q
-			:store==PlatformContext.StoreType.AppStore?"itms-apps://search.itunes.apple.com/WebObjects/MZSearch.woa/wa/search?term="+q:"market://search?q="+q);
+		Application.OpenURL(store==PlatformContext.StoreType.AmazonStore?"amzn://apps/android?s="+q:"market://search?q="+q);
 	}
 	
 }

@@ -1,5 +1,5 @@
 // Stands in for the Etcetera device plugin: share sheet, camera, photo album and the review prompt.
-// It records what it was asked (cleared on Engine.onReset); photos answer a blank 256x256 texture.
+// It records the shares it was asked for (cleared on Engine.onReset); photos answer a blank 256x256 texture.
 // The review prompt is a NativeDialog whose "Yes" sends "alertButtonClicked" and whose "No" sends
 // "alertButtonCancled" to the object given to InitAskForReview.
 using System;
@@ -9,14 +9,11 @@ using UnityEngine;
 public static class Etcetera{
 	
 	public static readonly List<(string subject,string message)> shares=new List<(string,string)>();
-	/// <summary>"TakePhoto" or "ChoosePhotoAlbum", one entry a request.</summary>
-	public static readonly List<string> photoRequests=new List<string>();
 	public static GameObject reviewTarget;
 	
 	static Etcetera(){
 		Engine.onReset+=delegate(){
 			shares.Clear();
-			photoRequests.Clear();
 			reviewTarget=null;
 		};
 	}
@@ -26,15 +23,14 @@ public static class Etcetera{
 	}
 	
 	public static void TakePhoto(Action<Texture2D> callback){
-		Photo("TakePhoto",callback);
+		Photo(callback);
 	}
 	
 	public static void ChoosePhotoAlbum(Action<Texture2D> callback){
-		Photo("ChoosePhotoAlbum",callback);
+		Photo(callback);
 	}
 	
-	static void Photo(string request,Action<Texture2D> callback){
-		photoRequests.Add(request);
+	static void Photo(Action<Texture2D> callback){
 		if(callback!=null){
 			callback(new Texture2D(256,256));
 		}

@@ -1,4 +1,4 @@
-// Stands in for the Flurry analytics SDK: events and errors are recorded in lists (cleared on Engine.onReset).
+// Stands in for the Flurry analytics SDK: events are recorded in a list (cleared on Engine.onReset); errors are dropped.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,12 +6,10 @@ public static class FlurryAgent{
 	
 	public static readonly List<(string name,Dictionary<string,string> parameters,bool timed)> events=
 		new List<(string,Dictionary<string,string>,bool)>();
-	public static readonly List<(string id,string message)> errors=new List<(string,string)>();
 	
 	static FlurryAgent(){
 		Engine.onReset+=delegate(){
 			events.Clear();
-			errors.Clear();
 		};
 	}
 	
@@ -20,7 +18,6 @@ public static class FlurryAgent{
 	}
 	
 	public static void LogError(string id,string message){
-		errors.Add((id,message));
 	}
 	
 }

@@ -2,7 +2,7 @@
 // Login signs in one local user: FB.userId / FB.userName, by default the environment variables
 // FB_USER_ID / FB_USER_NAME or "100000000000001" / "Local User" (first and last name split at the first space).
 // API answers "me?fields=..." with that user's requested fields (id, name, first_name, last_name, picture),
-// "me/photos" POST with a new photo id; AppRequest records its request in FB.appRequests.
+// "me/photos" POST with a new photo id; AppRequest answers a new request id.
 // The sign-in is kept on the device (PlayerPrefs key "FB.session", as the SDK keeps its token) until Logout;
 // records are cleared on Engine.onReset; the settings stay.
 using System;
@@ -31,21 +31,12 @@ public static class FB{
 	
 	public static string userId=Environment.GetEnvironmentVariable("FB_USER_ID") ?? "100000000000001";
 	public static string userName=Environment.GetEnvironmentVariable("FB_USER_NAME") ?? "Local User";
-	/// <summary>The user's picture; empty means the default silhouette.</summary>
-	public static string pictureUrl=string.Empty;
-	
-	public class Request{
-		public string message, filters, data, title;
-		public string[] to, excludeIds;
-		public int? maxRecipients;
-	}
-	public static readonly List<Request> appRequests=new List<Request>();
-	static int photoCount;
+	static int photoCount, requestCount;
 	
 	static FB(){
 		Engine.onReset+=delegate(){
-			appRequests.Clear();
 			photoCount=0;
+			requestCount=0;
 		};
 	}
 	
@@ -75,7 +66,7 @@ public static class FB{
 				{"first_name",space<0?userName:userName.Substring(0,space)},
 				{"last_name",space<0?string.Empty:userName.Substring(space+1)},
 				{"picture",new Dictionary<string,object>{{"data",new Dictionary<string,object>{
-					{"url",pictureUrl},{"is_silhouette",pictureUrl==string.Empty}}}}}
+					{"url",string.Empty},{"is_silhouette",true}}}}}
 			};
 			string fields=parts.Length>1 && parts[1].StartsWith("fields=")?parts[1].Substring(7):"id,name";
 			Dictionary<string,object> answer=new Dictionary<string,object>();
@@ -94,9 +85,7 @@ public static class FB{
 	
 	public static void AppRequest(string message,string[] to=null,string filters="",string[] excludeIds=null,
 		int? maxRecipients=null,string data="",string title="",FacebookDelegate callback=null){
-		appRequests.Add(new Request{message=message,to=to,filters=filters,excludeIds=excludeIds,
-			maxRecipients=maxRecipients,data=data,title=title});
-		Answer(callback,new Dictionary<string,object>{{"request",appRequests.Count.ToString()},{"to",to ?? new string[0]}});
+		Answer(callback,new Dictionary<string,object>{{"request",(++requestCount).ToString()},{"to",to ?? new string[0]}});
 	}
 	
 	static void Answer(FacebookDelegate callback,object answer){
