@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 /// <summary>
 /// Holds the app's data, read once from the Resources file named after T. Every record holder in
 /// it gets its PlayerPrefs key, the path of fields leading to it (array items by their name, else
-/// by index: "packageTables.packages.bonus.levelTables.levels.3"), and the record saved there.
+/// by index: "packageTables.packages.bonus.levelTables.levels.3"); its record is read from there.
 /// </summary>
 public class DataContainer<T> : MonoBehaviour where T : class, new()
 {
@@ -81,8 +81,26 @@ public class ContextHolder<T> : IContextHolder where T : class, new()
 
 	[XmlIgnore]
 	public string key;
+	T loaded;
+
+	/// <summary>
+	/// The record, read from its key when first used (after any move of the key at boot).
+	/// </summary>
 	[XmlIgnore]
-	public T record = new T();
+	public T record
+	{
+		get
+		{
+			if (loaded == null)
+			{
+				loaded = new T();
+				if (key != null && PlayerPrefs.HasKey(key))
+					TableRecord.Load(PlayerPrefs.GetString(key), ref loaded);
+			}
+			return loaded;
+		}
+		set { loaded = value; }
+	}
 
 	public void SaveContext()
 	{
@@ -102,8 +120,6 @@ public class ContextHolder<T> : IContextHolder where T : class, new()
 	void IContextHolder.LoadContext(string _key)
 	{
 		key = _key;
-		if (PlayerPrefs.HasKey(key))
-			TableRecord.Load(PlayerPrefs.GetString(key), ref record);
 	}
 }
 

@@ -15,8 +15,9 @@ public class FlowHole
 		return hole != null && path.endCell == hole.cell;
 	}
 
+	//a cut that leaves the terminal alone clears the path, as a one-cell move does
 	public void PathCutOff(int index)
 	{
-		path.Trim(index, this);
+		path.Trim(index < 2 ? 0 : index, this);
 	}
 }

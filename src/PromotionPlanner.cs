@@ -42,11 +42,20 @@ public static class PromotionPlanner
 			PlayerPrefs.SetInt("PromotionPlanner.delivered." + id, 1);
 			foreach (Item i in items)
 			{
-				ShopItem shopItem = Context.UncleBill.GetShopItemByID(i.item);
-				if (shopItem != null && shopItem.consumable)
+				ShopItem shopItem = Gift(i);
+				if (shopItem != null)
 					StoreService.GiveRewards(shopItem, false);
 			}
 			PlayerPrefs.Save();
+		}
+
+		/// <summary>
+		/// The item's consumable shop item, or null: only those are delivered.
+		/// </summary>
+		public static ShopItem Gift(Item i)
+		{
+			ShopItem shopItem = Context.UncleBill.GetShopItemByID(i.item);
+			return shopItem != null && shopItem.consumable ? shopItem : null;
 		}
 	}
 
@@ -54,11 +63,11 @@ public static class PromotionPlanner
 	static List<Plan> plans = new List<Plan>();
 
 	/// <summary>
-	/// The plan whose dates hold now and whose gift was not delivered yet, or null.
+	/// The plan whose dates hold now, that holds a consumable item and whose gift was not delivered yet, or null.
 	/// </summary>
 	public static Plan CurrentGift
 	{
-		get { return plans.Find(p => p.begin <= DateTime.Now && DateTime.Now < p.end && !p.IsDelivered); }
+		get { return plans.Find(p => p.begin <= DateTime.Now && DateTime.Now < p.end && !p.IsDelivered && Array.Exists(p.items, i => Plan.Gift(i) != null)); }
 	}
 
 	public static void LoadSchedules(Action<bool> callback)

@@ -205,13 +205,7 @@ public class PuzzleCtrl : MonoBehaviour
 			return;
 
 		undo	= before;
-		if(lastFlow != holes.IndexOf(h) / 2)
-		{
-			lastFlow	= holes.IndexOf(h) / 2;
-			moveCount++;
-			if(null != onChangedProgress)
-				onChangedProgress();
-		}
+		Moved(holes.IndexOf(h) / 2);
 		if(null != onBrokenLink)
 			onBrokenLink(broken);
 		Changed();
@@ -220,6 +214,17 @@ public class PuzzleCtrl : MonoBehaviour
 	#endregion
 
 	#region Board
+	//a move of another flow than the last one moved counts
+	void	Moved(int flow)
+	{
+		if(lastFlow == flow)
+			return;
+		lastFlow	= flow;
+		moveCount++;
+		if(null != onChangedProgress)
+			onChangedProgress();
+	}
+
 	bool	Connected(FlowHole h)
 	{
 		return	h.IsConnected(h.pairHole) || h.pairHole.IsConnected(h);
@@ -290,6 +295,7 @@ public class PuzzleCtrl : MonoBehaviour
 			foreach(Cell cell in h.path)
 				cell.listStartHole.Add(h);
 			last	= h.path.endCell;
+			Moved(i);
 		}
 		if(null != last)
 		{

@@ -92,13 +92,15 @@ public class MenuTests
 		Assert.Equal("0", scene.star.text);
 
 		PriveLio.Wallet.Gain("premium_packages1", 1);
-		DataContainer<Data.Root>.Data.SetTotalStars(7);
+		Level[] levels = PackageHelper.GetPackageByName("classic_starter").levelTables.levels;
+		levels[0].record.best = levels[0].flows.Length;
+		levels[1].record.best = levels[1].flows.Length * 2;
 		Scene.Back();
 		Scene.ChangeTo("PackageScene");
 		Assert.False(Scene.IsPopupOpen());
 		Assert.Equal(new[] { "classic_starter", "classic_regular", "bonus", "7x7mode1_pack", "premium1b" }, ActiveRows("PackageScene/scrollableArea/contentContainer"));
 		Assert.True(scene.purchasedLabelBG.transform.parent.gameObject.activeSelf);
-		Assert.Equal("7", scene.star.text);
+		Assert.Equal("5", scene.star.text);
 
 		World.Tap("PackageScene/scrollableArea/contentContainer/packageMold(Clone)#4", "OnClick_Self", "PackageScene/scrollableArea/contentContainer/packageMold(Clone)#4");
 		Assert.Equal("LevelScene", Scene.CurrentSceneName());

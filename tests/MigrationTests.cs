@@ -106,8 +106,6 @@ public class MigrationTests
 		Assert.Contains("original_premium", PackageHelper.PurchasedPackageNames);
 		Assert.False(PlayerPrefs.HasKey("packageTables.packages.original1"));
 		Assert.False(PlayerPrefs.HasKey("packageTables.packages.original1.levelTables.levels.1"));
-
-		World.Restart();
 		Data.Package original = Data.packageTables.packages[4];
 		Assert.Equal("original1_old", original.name);
 		Assert.Equal(1, original.record.countClear);

@@ -193,7 +193,8 @@ public class PuzzleTests
 		Assert.False(World.Find("PuzzlePlayScene/btnUndo").activeSelf);
 
 		Drag(puzzle, 1, 6, 11);
-		Assert.Equal("aa.../ba.../.a.../...../.....", Board(puzzle));
+		Assert.Equal("aa.../.a.../.a.../...../.....", Board(puzzle));
+		Assert.Equal(16, (int)puzzle.CalcPipeRate());
 		Assert.Equal(0, puzzle.CalcFlowCount());
 		Assert.True(World.Find("PuzzlePlayScene/btnUndo").activeSelf);
 
@@ -265,8 +266,26 @@ public class PuzzleTests
 		Assert.Equal(3, puzzle.CalcFlowCount());
 
 		Drag(puzzle, 4, 3, 8, 13, 12);
-		Assert.Equal("..cee/..ce./aaaeb/...../.....", Board(puzzle));
+		Assert.Equal("..cee/..ce./aaae./...../.....", Board(puzzle));
 		Assert.Equal(2, puzzle.CalcFlowCount());
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void ALevelClearedByHintsAloneHasABestAndAddsItsStarsOnce()
+	{
+		PuzzleCtrl puzzle = Play();
+		Level level = Data.currentLevel;
+		Wallet.Gain("Hint", 2 * level.flows.Length);
+		for (int clear = 0; clear < 2; clear++)
+		{
+			for (int i = 0; i < level.flows.Length; i++)
+				World.Tap("PuzzlePlayScene", "OnClickHint");
+			Assert.Equal("ClearPopup", Scene.CurrentPopupName());
+			Assert.Equal(level.flows.Length, level.record.best);
+			Assert.Equal(3, Data.GetTotalStars());
+			World.Tap("ClearPopup", "OnClickPlayAgain");
+		}
 		World.NoErrors();
 	}
 

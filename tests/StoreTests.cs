@@ -141,6 +141,7 @@ public class StoreTests
 		string schedule = Path.Combine(World.Data, "gifts.xml");
 		File.WriteAllText(schedule, "<schedules>" +
 			"<plan id=\"past\" begin=\"2000-01-01\" end=\"2001-01-01\" text=\"Too late\"><items><item item=\"hint_20\"/></items></plan>" +
+			"<plan id=\"paid\" begin=\"2000-01-01\" end=\"2999-01-01\" text=\"No ads\"><items><item item=\"adfree\"/></items></plan>" +
 			"<plan id=\"now\" begin=\"2000-01-01\" end=\"2999-01-01\" text=\"Welcome back\"><items><item item=\"hint_5\"/><item item=\"all_packages\"/></items></plan>" +
 			"</schedules>");
 		PromotionPlanner.scheduleURL = new Uri(schedule).AbsoluteUri;
