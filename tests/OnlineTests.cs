@@ -354,6 +354,16 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void DebugScreenBuildsAndroidButtons()
+	{
+		World.BootToIntro();
+		World.Find("Main").AddComponent<PlatformTest>();
+		GUILayout.Press("Destroy Banner");
+		Engine.Run(0.1f);
+		Assert.False(AdMobHelper.IsBannerVisible);
+	}
+
+	[Fact]
 	public void SessionsAreCountedAndAgreeingToReviewOpensTheStore()
 	{
 		World.BootToIntro();
