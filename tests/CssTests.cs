@@ -80,6 +80,9 @@ public class CssTests
 		Assert.Equal(2, p.Properties.Count);
 		Assert.Equal("red", p["color"].Text);
 		Assert.Equal(3, p["width"].PX);
+
+		sheet = Parse("a{color:red;}\n/* c */\nb{color:blue;}");
+		Assert.Equal("blue", sheet.GetStyleBySelector("b")["color"].Text);
 	}
 
 	[Fact]

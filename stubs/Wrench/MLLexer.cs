@@ -24,7 +24,7 @@ namespace Wrench{
 			return Peek(0);
 		}
 		
-		public char Read(){
+		public virtual char Read(){
 			char c=Peek(0);
 			if(Position<Text.Length){
 				Position++;
@@ -35,7 +35,7 @@ namespace Wrench{
 	}
 	
 	/// <summary>
-	/// Markup lexer. Outside literal mode every whitespace character (tab, newline) reads as a space;
+	/// Markup lexer. Outside literal mode tabs and newlines (\t, \n, \r) are dropped, as if not written;
 	/// in literal mode characters read exactly as written.
 	/// </summary>
 	public class MLLexer:StringReader{
@@ -45,8 +45,25 @@ namespace Wrench{
 		public MLLexer(string text):base(text){}
 		
 		public override char Peek(int delta){
-			char c=base.Peek(delta);
-			return (!Literal && c!=NULL && char.IsWhiteSpace(c)) ? ' ' : c;
+			int at=Skip(Position);
+			for(;delta>0;delta--){
+				at=Skip(at+1);
+			}
+			return at<Text.Length ? Text[at] : NULL;
+		}
+		
+		public override char Read(){
+			char c=Peek(0);
+			Position=Math.Min(Skip(Position)+1,Text.Length);
+			return c;
+		}
+		
+		/// <summary>The first place from at whose character this mode reads.</summary>
+		int Skip(int at){
+			while(!Literal && at<Text.Length && (Text[at]=='\t' || Text[at]=='\n' || Text[at]=='\r')){
+				at++;
+			}
+			return at;
 		}
 		
 	}
