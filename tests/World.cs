@@ -27,6 +27,8 @@ public static class World
 
 	static World()
 	{
+		// The Playtomic stand-in stays in memory for the tests, whatever the environment says.
+		Environment.SetEnvironmentVariable("PLAYTOMIC_DATA", null);
 		foreach (Type type in Statics)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (!field.IsLiteral && !field.IsInitOnly)
