@@ -65,12 +65,9 @@ public static class Program
 		switch (w[0])
 		{
 			case "send":
-				{
-					object arg = w.Length < 4 ? null : w[3].StartsWith("@") ? Tapped(w[3].Substring(1)) : Value(w[3]);
-					Find(w[1]).SendMessage(w[2], arg);
-					Engine.Run(0.5f);
-					return true;
-				}
+				Send(w[1], w[2], w.Length < 4 ? null : w[3]);
+				Engine.Run(0.5f);
+				return true;
 			case "drag":
 				{
 					Drag(w.Skip(1).Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))));
@@ -91,10 +88,12 @@ public static class Program
 			case "gui":
 				if (UnityEngine.Object.FindObjectOfType(typeof(PlatformTest)) == null)
 					((GameObject)UnityEngine.Object.Instantiate(Resources.Load("PlatformTest"))).transform.parent = GameObject.Find("Main").transform;
-				GUILayout.Press(line.Substring(3).Trim());
-				Engine.Step();
-				Console.WriteLine(w.Length == 1 ? "buttons: " + string.Join(" | ", GUILayout.lastButtons) : "console: " + PriveLio.DebugStreamer.message.Trim());
-				Engine.Run(0.1f);
+				string label = line.Substring(3).Trim();
+				PriveLio.DebugStreamer.message = string.Empty;
+				GUILayout.Press(label);
+				Engine.Run(0.5f);
+				Console.WriteLine(w.Length == 1 ? "buttons: " + string.Join(" | ", GUILayout.lastButtons)
+					: GUILayout.lastButtons.Contains(label) ? "console: " + PriveLio.DebugStreamer.message.Trim() : "no button labelled " + label);
 				return true;
 			case "show":
 				return true;
@@ -119,6 +118,23 @@ public static class Program
 			if (t == null) throw new Exception("no object " + path);
 		}
 		return t.gameObject;
+	}
+
+	// What a tap delivers: the message to the target, with a value or the tapped item (@path). The engine
+	// delivers no tap to an object whose collider is off: such a tap is refused with a line.
+	public static void Send(string target, string method, string arg)
+	{
+		bool item = arg != null && arg.StartsWith("@");
+		foreach (string path in item ? new[] { target, arg.Substring(1) } : new[] { target })
+		{
+			BoxCollider collider = Find(path).GetComponent<BoxCollider>();
+			if (collider != null && !collider.enabled)
+			{
+				Console.WriteLine("no tap: the collider of " + path + " is off");
+				return;
+			}
+		}
+		Find(target).SendMessage(method, arg == null ? null : item ? Tapped(arg.Substring(1)) : Value(arg));
 	}
 
 	// What a tap on that object hands its target: the object's tk2dUIItem, else the object.

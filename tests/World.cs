@@ -103,11 +103,11 @@ public static class World
 	}
 
 	/// <summary>
-	/// What a tap delivers: the message to the target, with the tapped item's tk2dUIItem.
+	/// What a tap delivers: the message to the target, with the tapped item's tk2dUIItem (none when a collider is off).
 	/// </summary>
 	public static void Tap(string target, string method, string item = null)
 	{
-		Find(target).SendMessage(method, item == null ? null : Program.Tapped(item));
+		Program.Send(target, method, item == null ? null : "@" + item);
 		Engine.Run(0.1f);
 	}
 
