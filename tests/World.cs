@@ -27,6 +27,8 @@ public static class World
 
 	static World()
 	{
+		// The Playtomic stand-in stays in memory for the tests, whatever the environment says.
+		Environment.SetEnvironmentVariable("PLAYTOMIC_DATA", null);
 		foreach (Type type in Statics)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (!field.IsLiteral && !field.IsInitOnly)
@@ -101,11 +103,11 @@ public static class World
 	}
 
 	/// <summary>
-	/// What a tap delivers: the message to the target, with the tapped item's tk2dUIItem.
+	/// What a tap delivers: the message to the target, with the tapped item's tk2dUIItem (none when a collider is off).
 	/// </summary>
 	public static void Tap(string target, string method, string item = null)
 	{
-		Find(target).SendMessage(method, item == null ? null : Program.Tapped(item));
+		Program.Send(target, method, item == null ? null : "@" + item);
 		Engine.Run(0.1f);
 	}
 
