@@ -121,16 +121,17 @@ public static class Program
 	}
 
 	// What a tap delivers: the message to the target, with a value or the tapped item (@path). The engine
-	// delivers no tap to an object whose collider is off: such a tap is refused with a line.
+	// delivers no tap to a hidden object or one whose collider is off: such a tap is refused with a line.
 	public static void Send(string target, string method, string arg)
 	{
 		bool item = arg != null && arg.StartsWith("@");
 		foreach (string path in item ? new[] { target, arg.Substring(1) } : new[] { target })
 		{
-			BoxCollider collider = Find(path).GetComponent<BoxCollider>();
-			if (collider != null && !collider.enabled)
+			GameObject tapped = Find(path);
+			BoxCollider collider = tapped.GetComponent<BoxCollider>();
+			if (!tapped.activeInHierarchy || collider != null && !collider.enabled)
 			{
-				Console.WriteLine("no tap: the collider of " + path + " is off");
+				Console.WriteLine("no tap: " + (tapped.activeInHierarchy ? "the collider of " + path + " is off" : path + " is hidden"));
 				return;
 			}
 		}

@@ -103,7 +103,7 @@ public static class World
 	}
 
 	/// <summary>
-	/// What a tap delivers: the message to the target, with the tapped item's tk2dUIItem (none when a collider is off).
+	/// What a tap delivers: the message to the target, with the tapped item's tk2dUIItem (none when it is hidden or its collider is off).
 	/// </summary>
 	public static void Tap(string target, string method, string item = null)
 	{
