@@ -92,6 +92,7 @@ public class BMSound : ScriptableObject
         if (soundParent == null)
         {
             soundParent = new GameObject("+BMSound").transform;
+            DontDestroyOnLoad(soundParent.gameObject);
         }
 
         // Must run before any effect plays, or the first effect sources would occupy the BGM

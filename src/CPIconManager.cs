@@ -66,6 +66,7 @@ public class CPIconManager : MonoBehaviour
 	public IEnumerator setIconImage(string url){
 		WWW www = new WWW(url);
 		yield return www;
+		if (www.error != null) yield break;
 		renderer.material.mainTexture = www.texture;
 		renderer.material.shader = Shader.Find("tk2d/BlendVertexColor");
 		// The collider is added only once the image is in place, so the icon becomes tappable when

@@ -81,7 +81,7 @@ public class CPManager : SingletonMonoBehaviour<CPManager>
 		if (www.error == null &&  www.text != string.Empty) {
 			ArrayList item = MiniJSON.jsonDecode(www.text) as ArrayList;
 			
-			if( item != null ) {
+			if( item != null && item.Count > 0 ) {
 				// Only the first offer in the array is used for the dialog.
 				Hashtable response = (Hashtable)item[0];
 				

@@ -41,12 +41,12 @@ public class DataMigration : MonoBehaviour
 			PlayerPrefs.SetString("DataMigrationVersion", migrationVersion);
 		}
 
-		// The coin step further down writes DataCoinMigrationVersion, so this block only runs on a
-		// launch where the coin step has not yet completed.
+		// Gated by the key this block writes, so it runs once even on an upgrade from a build that
+		// ran it but not the coin step.
 		if(PackageHelper.currentMode == PUZZLE_MODE.CLASSIC)
 		{
 		    // v2.0 package naming rule migration
-		    var isFirstSave2 = PlayerPrefs.HasKey("DataCoinMigrationVersion");
+		    var isFirstSave2 = PlayerPrefs.HasKey("OriginalPackageMigrationVersion");
 		    if (!isFirstSave2)
 		    {
 		        Debug.Log("(+ _+)/ This Version is lower than v2.0");

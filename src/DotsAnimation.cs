@@ -48,7 +48,7 @@ public static class DotsAnimation
         if (target == null)
         {
             animateObjects.Remove(target);
-            isAnimating = false;
+            isAnimating = animateObjects.Count > 0;
             yield break;
         }
         // Three steps: move distance with overshoot in 0.4 s, back 0.05 in 0.1 s, then forward
@@ -64,7 +64,7 @@ public static class DotsAnimation
         if (target == null)
         {
             animateObjects.Remove(target);
-            isAnimating = false;
+            isAnimating = animateObjects.Count > 0;
             yield break;
         }
         pos = GetDestinationPos(direction, pos, 0.05f, true);
@@ -77,7 +77,7 @@ public static class DotsAnimation
         if (target == null)
         {
             animateObjects.Remove(target);
-            isAnimating = false;
+            isAnimating = animateObjects.Count > 0;
             yield break;
         }
         pos = GetDestinationPos(direction, pos, 0.05f);

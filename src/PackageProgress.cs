@@ -4,7 +4,7 @@ public class PackageProgress : MonoBehaviour {
 	public tk2dSprite[] sprites;
 	public tk2dSprite background;
 
-	PUZZLE_MODE mode;
+	PUZZLE_MODE mode = (PUZZLE_MODE)(-1);
 
 	#region public voids
 	public void Reset( PUZZLE_MODE _mode, bool isFree ) {

@@ -232,6 +232,7 @@ public class PlatformTest : MonoBehaviour {
 	    tex.Apply();
 	
 	    byte[] screenshot = tex.EncodeToPNG();
+	    Destroy(tex);
 		
 	    var wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "InteractiveConsole.png");

@@ -307,6 +307,9 @@ public class PlaytomicLeaderboard : SingletonMonoBehaviour<PlaytomicLeaderboard>
 		
 		for( int i = 0; i < timeAttacks.Length; i++ )
 		{
+			if( !serverTimeAttacks.ContainsKey(timeAttacks[i].time.ToString()) )
+				continue;
+			
 			if( timeAttacks[i].record.count == -1 && serverTimeAttacks[timeAttacks[i].time.ToString()] == -1 )
 				continue;
 			

@@ -13,6 +13,7 @@ public static class SocialInfo
 		PriveLio.FlurryLogSender.Log( string.Format( "BMLog_Share_{0}" , source ) );
 
 		int  idx = GetIdx( source);
+		if( idx < 0) return;
 		string androidLink = null;
 		
 		string subject = null;

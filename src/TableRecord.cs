@@ -152,6 +152,7 @@ public class TableRecord
 		else
 		if(File.Exists(xmlFile))
 		{
+			FileStream				fileStream = null;
 			try
 			{
 			if(false == encrypt)
@@ -164,7 +165,6 @@ public class TableRecord
 			}
 			else
 			{
-				FileStream				fileStream;
 				fileStream = new FileStream(xmlFile, FileMode.Open, FileAccess.Read);
 				
 				DESCryptoServiceProvider cryptoProvider;
@@ -189,6 +189,7 @@ public class TableRecord
 			catch(Exception e)
 			{
 				Debug.Log("LoadRecord Exception " + xmlFile + "  " + e.Message.ToString());
+				if(fileStream != null) fileStream.Close();
 				retry = true;
 				lastException = true;
 			}
@@ -208,8 +209,9 @@ public class TableRecord
 		if( retry && backup)
 		{
 			// The backup is loaded with backup off, so the fallback never goes deeper than one
-			// ".bak".
-			return LoadRecord<T>(xmlFile + ".bak", false);
+			// ".bak". A record kept in PlayerPrefs takes the backup saved there, else the backup file.
+			bool prefBackup = playerPref && PlayerPrefs.HasKey(xmlFile.Replace(Application.persistentDataPath, string.Empty) + ".bak");
+			return LoadRecord<T>(xmlFile + ".bak", false, encrypt, prefBackup);
 		}
 		return records;
 	}
@@ -238,6 +240,7 @@ public class TableRecord
 		serializer = new XmlSerializer(typeof(T));
 		
 		string xmlData = string.Empty;
+		FileStream				fileStream = null;
 		try
 		{		
 			if(playerPref)
@@ -274,7 +277,6 @@ public class TableRecord
 			}
 			else
 			{
-				FileStream				fileStream;
 				fileStream = new FileStream(xmlFile, FileMode.Create, FileAccess.Write);
 				
 				DESCryptoServiceProvider cryptoProvider;
@@ -303,6 +305,7 @@ public class TableRecord
 		catch(Exception e)
 		{
 			Debug.Log("SaveRecord Exception " + e.Message.ToString());
+			if(fileStream != null) fileStream.Close();
 			lastException = true;
 			return false;			
 		}

@@ -156,7 +156,7 @@ public class TimeAttackPlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScen
 		do {
 			int index = Random.Range(0, levelCount);
 			nextLevel = package.levelTables.levels[index];
-		} while(level != null && nextLevel == level);
+		} while(level != null && levelCount > 1 && nextLevel == level);
 		DataContainer<Root>.Data.currentTimeAttackLevel = nextLevel;
 		LoadLevel(nextLevel);
 	}

@@ -5,7 +5,7 @@ public static class tk2dCameraExt  {
 	public static Vector2 GetOverrideResolution( this tk2dCamera cam ){
 		Vector2 resolution=  Vector2.zero;
 
-		if( Screen.orientation == ScreenOrientation.Portrait ){
+		if( Screen.orientation == ScreenOrientation.Portrait && cam.NativeResolution.x > cam.NativeResolution.y ){
 			resolution = new Vector2(cam.NativeResolution.y, cam.NativeResolution.x );
 		}else{
 			resolution = cam.NativeResolution;

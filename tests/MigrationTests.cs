@@ -57,6 +57,10 @@ public class MigrationTests
 		old.list.Add(new LevelRecord { name = "1", best = 0, locked = true });
 		old.list.Add(new LevelRecord { name = "2", best = 7, locked = false });
 		TableRecord.SaveRecord(Application.persistentDataPath + "//classic_starter_records.xml", old);
+		var kept = new LevelRecords();
+		kept.list.Add(new LevelRecord { name = "0", best = 4, locked = false });
+		TableRecord.SaveRecord(Application.persistentDataPath + "//classic_regular_records.xml", kept, true, true, true);
+		PlayerPrefs.SetString("//classic_regular_records.xml", "<records><rec");
 		PackageRecords packages = PackageContainer.Instance.records;
 		packages["classic_regular"].countClear = 2;
 		packages["classic_regular"].countPerfect = 1;
@@ -76,6 +80,7 @@ public class MigrationTests
 		Assert.True(levels[1].record.locked);
 		Assert.Equal(7, levels[2].record.best);
 		Data.Package regular = Data.packageTables.packages[1];
+		Assert.Equal(4, regular.levelTables.levels[0].record.best);
 		Assert.Equal(2, regular.record.countClear);
 		Assert.Equal(1, regular.record.countPerfect);
 		Assert.Equal(2f, regular.record.scoreCurrent);

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Data;
 using PriveLio;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.PPrefs;
 using Xunit;
 
@@ -236,6 +237,31 @@ public class OnlineTests
 		Assert.False(PlayerPrefs.HasKey("sync_lb_drawlineclassic.total_stars"));
 		Assert.False(PlayerPrefs.HasKey("sync_ac_drawlineclassic.clear.1"));
 		Assert.True(SocialInfoReporter.ReportScore(43, "drawlineclassic.total_stars"));
+
+		// A device's game service answers after the report returns: the replay logs its answer.
+		var late = new LateService();
+		Social.Active = late;
+		SocialInfoReporter.ReportScore(44, "drawlineclassic.total_stars");
+		SocialInfoReporter.ReportProgress(100, "drawlineclassic.clear.1");
+		var logs = new List<string>();
+		Application.RegisterLogCallback((message, trace, type) => logs.Add(message));
+		Platform.InitSocialPlatform(false, null);
+		late.answers.ForEach(answer => answer());
+		Assert.Contains("LeaderBoard Report sync_lb_drawlineclassic.total_stars Success.", logs);
+		Assert.Contains("Achievement Progress sync_ac_drawlineclassic.clear.1 Success.", logs);
+		Assert.DoesNotContain(logs, message => message.EndsWith("Fail."));
+	}
+
+	class LateService : ISocialPlatform
+	{
+		public readonly List<Action> answers = new List<Action>();
+		readonly UnityEngine.SocialPlatforms.Local local = new UnityEngine.SocialPlatforms.Local();
+		public ILocalUser localUser { get { return local.localUser; } }
+		public void Authenticate(ILocalUser user, Action<bool> callback) { local.Authenticate(user, callback); }
+		public void ReportScore(long score, string board, Action<bool> callback) { answers.Add(() => callback(true)); }
+		public void ReportProgress(string id, double progress, Action<bool> callback) { answers.Add(() => callback(true)); }
+		public void ShowAchievementsUI() { }
+		public void ShowLeaderboardUI() { }
 	}
 
 	[Fact]
@@ -267,6 +293,9 @@ public class OnlineTests
 		Assert.Equal(("Perfect Clear!", "I cleared Starter Package level 3 perfectly in Draw Line Branch!\nCan you do it too? "
 			+ "https://play.google.com/store/apps/details?id=com.example.drawlinebranch"), Etcetera.shares.Last());
 		Assert.Equal("BMLog_Share_PerfectClear", FlurryAgent.events.Last().name);
+		int shares = Etcetera.shares.Count;
+		SocialInfo.ShowShare(new[] { "Starter Package level 3" });
+		Assert.Equal(shares, Etcetera.shares.Count);
 
 		Context.UncleBill.storeType = PlatformContext.StoreType.AmazonStore;
 		Data.Package trial = Root.packageTables.trialPackages.First(p => p.name == "4x4");
@@ -303,14 +332,20 @@ public class OnlineTests
 		var icon = new GameObject("icon");
 		icon.AddComponent<tk2dUIItem>();
 		icon.AddComponent<CPIconManager>();
+		var broken = new GameObject("broken");
+		broken.AddComponent<tk2dUIItem>();
+		broken.AddComponent<CPIconManager>();
 		Engine.Step();
 		Assert.False(icon.renderer.enabled);
 		string image = FileUrl("icon.png", "png");
-		CPManager.cpIconURL = FileUrl("icons.json", "[{\"imgUrl\":\"" + WWW.EscapeURL(image) + "\",\"clickUrl\":\"market%3A%2F%2Fdetails%3Fid%3Dbranch\"}]");
+		CPManager.cpIconURL = FileUrl("icons.json", "[{\"imgUrl\":\"" + WWW.EscapeURL(image) + "\",\"clickUrl\":\"market%3A%2F%2Fdetails%3Fid%3Dbranch\"},"
+			+ "{\"imgUrl\":\"" + WWW.EscapeURL(image + ".missing") + "\",\"clickUrl\":\"market%3A%2F%2Fdetails%3Fid%3Dbridge\"}]");
 		CPManager.ShowCPIcon();
 		Engine.Run(0.2f);
 		Assert.True(icon.renderer.enabled);
 		Assert.NotNull(icon.GetComponent<BoxCollider>());
+		Assert.False(broken.renderer.enabled);
+		Assert.Null(broken.GetComponent<BoxCollider>());
 		icon.GetComponent<tk2dUIItem>().SimulateClick();
 		Assert.Equal("market://details?id=branch", Application.openedURLs.Last());
 		World.NoErrors();

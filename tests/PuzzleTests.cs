@@ -162,6 +162,7 @@ public class PuzzleTests
 		World.Tap("TutorialTimePopup", "OnClickClose");
 		TimeAttack timeAttack = Data.currentTimeAttackPacakge.timeAttack[0];
 		timeAttack.record.count = 1;
+		Data.currentTimeAttackPacakge.levelTables.levels = Data.currentTimeAttackPacakge.levelTables.levels.Take(1).ToArray();
 		World.Tap("TimeAttackScene", "OnBtnTimeAttackPlay", "TimeAttackScene/timeAttackRecordCtrls0/btn");
 		Engine.Run(51);
 		TextMesh clock = World.Get<TextMesh>("TimeAttackPlayScene/timeText");

@@ -7,8 +7,8 @@ using System.Numerics;
 namespace PriveLio {
 public class SocialInfoReporter {
 	// Store reporting score in PlayerPrefs to restore after connecting to the leaderboard
-	// If successful, return true
-	public static bool ReportScore (long score, string key) {
+	// True if the platform answered success before returning; callback gets its answer whenever it comes
+	public static bool ReportScore (long score, string key, Action<bool> callback = null) {
 		// If key is null, no return
 		if(string.IsNullOrEmpty(key)){
 			return false;
@@ -35,6 +35,7 @@ public class SocialInfoReporter {
 	                    UnityEngine.PlayerPrefs.Save();
 	                    retVal = false;                            
 	                }              
+	                if(callback != null) callback(success);
 	            }
 		);
 		return retVal;
@@ -56,17 +57,20 @@ public class SocialInfoReporter {
 			
 			if( UnityEngine.PlayerPrefs.HasKey(prefixKey) ) {
 				long score = (long)UnityEngine.PlayerPrefs.GetFloat(prefixKey);
-				if(ReportScore(score, lbId)) {
-					Debug.Log("LeaderBoard Report "+prefixKey+" Success.");
-				}else{
-					Debug.Log("LeaderBoard Report "+prefixKey+" Fail.");
-				}
+				ReportScore(score, lbId, (bool success) => {
+					if(success) {
+						Debug.Log("LeaderBoard Report "+prefixKey+" Success.");
+					}else{
+						Debug.Log("LeaderBoard Report "+prefixKey+" Fail.");
+					}
+				});
 			}
 		}
 	}
 	
 	// Reporting progress, store reporting progress in PlayerPrefs and restore after logging in
-	public static bool ReportProgress (float progress, string id) {
+	// True if the platform answered success before returning; callback gets its answer whenever it comes
+	public static bool ReportProgress (float progress, string id, Action<bool> callback = null) {
 		// If key is null, no return
 		if(string.IsNullOrEmpty(id)){
 			return false;
@@ -92,6 +96,7 @@ public class SocialInfoReporter {
 	                    UnityEngine.PlayerPrefs.Save();
 	                    retVal = false;                          
 	                }              
+	                if(callback != null) callback(success);
 	            }
 		);
 		return retVal;
@@ -112,12 +117,14 @@ public class SocialInfoReporter {
 			string prefixKey = "sync_ac_"+acId;
 			
 			if( UnityEngine.PlayerPrefs.HasKey(prefixKey) ) {
-				long score = (long)UnityEngine.PlayerPrefs.GetFloat(prefixKey);
-				if(ReportProgress(score, acId)) {
-					Debug.Log("Achievement Progress "+prefixKey+" Success.");
-				}else{
-					Debug.Log("Achievement Progress "+prefixKey+" Fail.");
-				}
+				float score = UnityEngine.PlayerPrefs.GetFloat(prefixKey);
+				ReportProgress(score, acId, (bool success) => {
+					if(success) {
+						Debug.Log("Achievement Progress "+prefixKey+" Success.");
+					}else{
+						Debug.Log("Achievement Progress "+prefixKey+" Fail.");
+					}
+				});
 			}
 		}
 	}

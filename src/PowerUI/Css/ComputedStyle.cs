@@ -855,6 +855,10 @@ namespace PowerUI.Css{
 				InnerHeight = MaximumHeight;
 			}
 			
+			if(InnerHeight < MinimumHeight){
+				InnerHeight = MinimumHeight;
+			}
+			
 			// First add on padding so that backgrounds can be big by default:
 			PaddedHeight=InnerHeight + PaddingBottom;
 			PixelHeight=PaddedHeight+StyleOffsetTop+MarginBottom+MarginTop;
