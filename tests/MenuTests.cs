@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu jobs, each through the scenes and messages the program itself joins.
+/// The menus, each through the scenes and messages the program itself joins.
 /// </summary>
 public class MenuTests
 {

@@ -14,7 +14,7 @@ using UnityEngine.SocialPlatforms.PPrefs;
 using Xunit;
 
 /// <summary>
-/// Issue 5: Facebook sync through the Playtomic backend, social reporting, sharing, cross promotion,
+/// Facebook sync through the Playtomic backend, social reporting, sharing, cross promotion,
 /// PowerUI pages and the review prompt.
 /// </summary>
 public class OnlineTests

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the menu jobs rest on: scene history and popups, messages, records and keys, package
+/// The rules the menus rest on: scene history and popups, messages, records and keys, package
 /// grouping and paging.
 /// </summary>
 public class RuleTests
