@@ -145,7 +145,7 @@ public class BGHandler : MonoBehaviour
     /// </summary>
     void OnMsgEndAnimation(TweenEvent data)
     {
-        var go = ((object[])data.parms)[0] as GameObject;
+        var go = data.parms[0] as GameObject;
 
         go.SetActive(false);
 

@@ -308,7 +308,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 
     void PlayStarParticle(TweenEvent data)
     {
-        GameObject star = (data.parms as object[])[0] as GameObject;
+        GameObject star = data.parms[0] as GameObject;
         star.renderer.enabled = true;
         star.transform.Find("particle").GetComponent<ParticleSystem>().Play();    
     }

@@ -122,7 +122,7 @@ public class LevelRecords
 
 	public LevelRecord this [int nIndex] {
 		get {
-            return list[(int)nIndex];
+            return list[nIndex];
 		}
 	}
 	/// <summary>

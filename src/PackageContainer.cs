@@ -225,7 +225,7 @@ public class PackageRecords
 	/// Throws for an index out of range, while the string indexer returns null for an unknown name.
 	/// </summary>
 	public PackageRecord this[int nIndex] {
-		get { return (PackageRecord)this.list[(int)nIndex]; }
+		get { return this.list[nIndex]; }
 	}
 	public PackageRecord this[string name] {
 		get

@@ -34,15 +34,11 @@ public class PackageInfo
     public bool IsFree { get; private set; }
     public bool IsOriginal { get; private set; }
     public bool IsHeader { get; private set; }
-    /// <summary>
-    /// The explicit cast throws InvalidCastException if the package is not a
-    /// ContextHolder&lt;Package.Record&gt;.
-    /// </summary>
-    public int PerfectCount { get { return ((ContextHolder<Package.Record>)package).record.countPerfect; } }
+    public int PerfectCount { get { return package.record.countPerfect; } }
     /// <summary>
     /// The cast to int truncates scoreCurrent toward zero, so 7.9 gives 7 clears.
     /// </summary>
-    public int ClearCount { get { return (int)((ContextHolder<Package.Record>)package).record.scoreCurrent; } }
+    public int ClearCount { get { return (int)package.record.scoreCurrent; } }
     /// <summary>
     /// This is a 0..1 fraction, not 0..100; 12 clears of 48 levels gives 0.25. If LevelCount is 0,
     /// the result is NaN or Infinity, not an exception.

@@ -72,7 +72,7 @@ public class TableRecord
 				XmlReaderSettings settings = new XmlReaderSettings();
 				// With no resolver, external entities or DTDs named in the XML are not fetched.
 				settings.XmlResolver = null;
-				tables = (T)(serializer.Deserialize(XmlReader.Create(reader, settings)) as T);				
+				tables = serializer.Deserialize(XmlReader.Create(reader, settings)) as T;				
 			}
 			catch(Exception e)
 			{
