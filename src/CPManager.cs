@@ -133,10 +133,8 @@ public class CPManager : SingletonMonoBehaviour<CPManager>
 	}
 	
     // Cross Promotion Icon Parser using ADIcon Json
-	private static void IconADJsonParser(ArrayList param)
+	private static void IconADJsonParser(ArrayList items)
 	{		
-		ArrayList items = param;
-		
 		for (int i=0; i < items.Count; i++)
 		{
 			Hashtable child = (Hashtable)items[i];						

@@ -65,8 +65,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
             BottomMenuSetPosition(false);
         }
 
-        string copyrightChar = "©";
-        copyright.text = copyrightChar + " 2013 PriveLio";
+        copyright.text = "© 2013 PriveLio";
     }
 
 	public void OnLeaveScene()

@@ -61,9 +61,7 @@ public static class SocialInfo
 	public static ShareInfo LoadShareInfo()
 	{
 		
-		string shareetboleFile = "shareTable";		
-		
-		TextAsset tAsset = (TextAsset)Resources.Load( shareetboleFile);
+		TextAsset tAsset = (TextAsset)Resources.Load( "shareTable");
 		StringReader sr = new StringReader( tAsset.text);	
 		
 		ShareInfo shareInfo = new ShareInfo();

@@ -127,8 +127,7 @@ public class TableRecord
 		{
 			// The key is the path with the persistent data folder stripped, so it stays the same
 			// if that folder moves. SaveRecord builds the same key.
-			string pkey = xmlFile.Replace(Application.persistentDataPath, string.Empty);
-			string key = pkey;
+			string key = xmlFile.Replace(Application.persistentDataPath, string.Empty);
 			
 			if(PlayerPrefs.HasKey(key))
 			{
@@ -261,8 +260,7 @@ public class TableRecord
 				
 				
 				xmlFile = xmlFile.Replace(Application.persistentDataPath, string.Empty);
-				string key = xmlFile;
-				PlayerPrefs.SetString(key, xmlData);
+				PlayerPrefs.SetString(xmlFile, xmlData);
 			}
 			else
 			if(false == encrypt)
