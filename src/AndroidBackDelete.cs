@@ -10,9 +10,9 @@ public class AndroidBackDelete : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		foreach (GameObject some in backButtons)
+		foreach (GameObject backButton in backButtons)
 		{
-			some.SetActive(false);
+			backButton.SetActive(false);
 		}
 	}
 	

@@ -106,9 +106,9 @@ public class CPIconManager : MonoBehaviour
 		mesh.RecalculateBounds();
 		mesh.RecalculateNormals();
 		meshFilter.mesh = mesh;
-		var collider = meshFilter.sharedMesh;
-		collider.RecalculateBounds();
-		collider.RecalculateNormals();
+		var sharedMesh = meshFilter.sharedMesh;
+		sharedMesh.RecalculateBounds();
+		sharedMesh.RecalculateNormals();
 	}
 	
 };

@@ -240,25 +240,25 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
     {
         newHighRecord.SetActive(isNewHighRecord);
 
-        float y = 0f;
-        float z = 0f;
+        float bestRecordY = 0f;
+        float clearedY = 0f;
         Vector3 localPosition = new Vector3();
         if (isNewHighRecord)
         {
-            y = -1.7f;
-            z = -1.1f;
+            bestRecordY = -1.7f;
+            clearedY = -1.1f;
         }
         else
         {
-            y = -1.1f;
-            z = -0.5f;
+            bestRecordY = -1.1f;
+            clearedY = -0.5f;
         }
 
         localPosition = clearedMoveText.transform.localPosition;
-        localPosition.y = z;
+        localPosition.y = clearedY;
         clearedMoveText.transform.localPosition = localPosition;
         localPosition = bestRecordMoveText.transform.localPosition;
-        localPosition.y = y;
+        localPosition.y = bestRecordY;
         bestRecordMoveText.transform.localPosition = localPosition;        
     }
 

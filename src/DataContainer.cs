@@ -59,8 +59,8 @@ public class DataContainer<T> : MonoBehaviour where T : class, new()
 			for (int i = 0; i < items.Length; i++)
 			{
 				object item = items.GetValue(i);
-				FieldInfo name = item.GetType().GetField("name");
-				Bind(item, path + "." + (name != null ? name.GetValue(item) : i));
+				FieldInfo nameField = item.GetType().GetField("name");
+				Bind(item, path + "." + (nameField != null ? nameField.GetValue(item) : i));
 			}
 		}
 	}

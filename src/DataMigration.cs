@@ -26,10 +26,10 @@ public class DataMigration : MonoBehaviour
 	void Start ()
 	{
 	    // v2.0 package migration
-		var isFirstSave1 = PlayerPrefs.HasKey("DataMigrationVersion");
+		var isPackageMigrated = PlayerPrefs.HasKey("DataMigrationVersion");
 		// The key is set only after all three record copies return, so if the app stops partway,
 		// the copies run again on the next launch.
-		if (!isFirstSave1)
+		if (!isPackageMigrated)
 		{
             var packages = DataContainer<Root>.Data.packageTables.packages;
 
@@ -46,15 +46,13 @@ public class DataMigration : MonoBehaviour
 		if(PackageHelper.currentMode == PUZZLE_MODE.CLASSIC)
 		{
 		    // v2.0 package naming rule migration
-		    var isFirstSave2 = PlayerPrefs.HasKey("OriginalPackageMigrationVersion");
-		    if (!isFirstSave2)
+		    var isOriginalPackageMigrated = PlayerPrefs.HasKey("OriginalPackageMigrationVersion");
+		    if (!isOriginalPackageMigrated)
 		    {
 		        Debug.Log("(+ _+)/ This Version is lower than v2.0");
 		        MigrationOriginalPackage();
 
-		        var appName = BMPlatform.appName.EN;
-		        var version = NativeInterface.GetBundleVersion();
-		        var migrationVersion = string.Format("{0} v{1}", appName, version);
+		        var migrationVersion = string.Format("{0} v{1}", BMPlatform.appName.EN, NativeInterface.GetBundleVersion());
 		        PlayerPrefs.SetString("OriginalPackageMigrationVersion", migrationVersion);
 		    }
 		    else
@@ -64,8 +62,8 @@ public class DataMigration : MonoBehaviour
 		}
 
 		// v3.0 coin collecting migration
-		var isFirstSave = PlayerPrefs.HasKey("DataCoinMigrationVersion");
-		if (!isFirstSave)
+		var isCoinMigrated = PlayerPrefs.HasKey("DataCoinMigrationVersion");
+		if (!isCoinMigrated)
 		{
 		    if (Wallet.balance > 0)
 		    {
@@ -84,8 +82,8 @@ public class DataMigration : MonoBehaviour
 		}
 
 		// v3.0 multiple package migration
-	    bool isIap = PlayerPrefs.HasKey("DataPackagesIapMigrationVersion");
-	    if(!isIap)
+	    bool isIapMigrated = PlayerPrefs.HasKey("DataPackagesIapMigrationVersion");
+	    if(!isIapMigrated)
 	    {
 	        // Runs after the coin step, so it sees the wallet as the earlier steps left it.
 	        MigrationPackageIapReward();

@@ -141,7 +141,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
         LoadLevel(level);
 	}
 
-	public void LoadLevel(Level levelNum, float time = 0) {
+	public void LoadLevel(Level level, float time = 0) {
 		Invoke("LoadLevel", time);
 	}
 

@@ -72,25 +72,25 @@ public class TimeAttackPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
     {
         newHighRecord.SetActive(isNewHighRecord);
 
-        float y = 0f;
-        float z = 0f;
+        float bestRecordY = 0f;
+        float clearedY = 0f;
         Vector3 localPosition = new Vector3();
         if (isNewHighRecord)
         {
-            y = -1.7f;
-            z = -1.1f;
+            bestRecordY = -1.7f;
+            clearedY = -1.1f;
         }
         else
         {
-            y = -1.1f;
-            z = -0.5f;
+            bestRecordY = -1.1f;
+            clearedY = -0.5f;
         }
 
         localPosition = clearedPuzzleText.transform.localPosition;
-        localPosition.y = z;
+        localPosition.y = clearedY;
         clearedPuzzleText.transform.localPosition = localPosition;
         localPosition = bestRecordPuzzleText.transform.localPosition;
-        localPosition.y = y;
+        localPosition.y = bestRecordY;
         bestRecordPuzzleText.transform.localPosition = localPosition;
     }
 

@@ -76,8 +76,8 @@ public class TimeAttackSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         Sound.Play("sfx3-btn-next");
 
         int index = System.Array.FindIndex(timeAttackRecordCtrls, item => item.btn == obj);
-        var level = DataContainer<Root>.Data.currentTimeAttackPacakge.timeAttack[index];
-        DataContainer<Root>.Data.currentTimeAttackPacakge.currentTimeAttack = level;
+        var timeAttack = DataContainer<Root>.Data.currentTimeAttackPacakge.timeAttack[index];
+        DataContainer<Root>.Data.currentTimeAttackPacakge.currentTimeAttack = timeAttack;
         Scene.ChangeTo("TimeAttackPlayScene", null);
     }
 
