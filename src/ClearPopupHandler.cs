@@ -67,9 +67,9 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
         Data.Level level = DataContainer<Root>.Data.currentLevel;
         Data.Package package = DataContainer<Root>.Data.currentPackage;
 
-        if (package.name.Contains("bonus") && (level.num + 1) % 30 == 0)
+        if (package.name.Contains("bonus") && (level.num + 1) % LevelSceneHandler.group == 0)
         {
-            string title = package.levelTables.pages[(level.num + 1) / 30 - 1].title;
+            string title = package.levelTables.pages[(level.num + 1) / LevelSceneHandler.group - 1].title;
             if (title.Contains("Classic") || title.Contains("Branch") || title.Contains("Bridge"))
             {
                 return true;
@@ -171,7 +171,7 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 
         if (isBonusPopup)
         {
-            string title = package.levelTables.pages[(level.num + 1) / 30 - 1].title;
+            string title = package.levelTables.pages[(level.num + 1) / LevelSceneHandler.group - 1].title;
                 
             moveStore.SetActive(true);
             moveStoreText.text = "More " + title + "s";

@@ -113,7 +113,7 @@ public class LevelHandler : MonoBehaviour
 
             switch (tempStar)
             {
-                case 3:
+                case Data.Const.MAX_STAR_COUNT:
                     upSprite.color = stateColors[(int)STATE_COLOR.PERPECT];
                     break;
 

@@ -160,7 +160,7 @@ public class LevelSceneHandler : MonoBehaviour, IScrollPage, IScrollLevel, IHand
     void SetStarCount() {
         int count = 0;
         // Three stars per level: a package count of 40 gives a maximum of 120.
-        int maxCount = (currentPackage.count * 3);
+        int maxCount = (currentPackage.count * Data.Const.MAX_STAR_COUNT);
         foreach (Data.Level level in currentPackage.levelTables.levels) {
             // Counting stops at the first level without a best score. The exception is a package
             // named exactly "bonus", where unplayed levels are skipped instead.

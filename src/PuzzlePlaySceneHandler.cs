@@ -178,7 +178,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		btnPrevLevelIcon.color = color;
 		btnPrevLevel.GetComponent<BoxCollider>().enabled = valid_prev;
 		
-		int pageNum = level.num / 30;
+		int pageNum = level.num / LevelSceneHandler.group;
 		if(package.record.page != pageNum) {
 			package.record.page = pageNum;
 		}
@@ -441,7 +441,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
     }
 
     private void GoToMoreSeries() {
-        string title = package.levelTables.pages[(level.num+1)/30 - 1].title;
+        string title = package.levelTables.pages[(level.num+1)/LevelSceneHandler.group - 1].title;
 		
 		string packageName = title.ToLower();
 		

@@ -68,7 +68,7 @@ namespace Data
 		public int CountStar(int moves)
 		{
 			if (moves <= flows.Length)
-				return 3;
+				return Const.MAX_STAR_COUNT;
 			return moves <= flows.Length * 2 ? 2 : 1;
 		}
 
