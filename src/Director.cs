@@ -42,8 +42,7 @@ public class Director : MonoBehaviour {
 			Scene.ChangeTo("IntroScene", 0.0f);
 		}
 
-		float defaultValue = DataContainer<Data.Root>.Data.options.record.sfx ? 1.0f : 0.0f;
-		AudioListener.volume = defaultValue;
+		AudioListener.volume = DataContainer<Data.Root>.Data.options.record.sfx ? 1.0f : 0.0f;
 
 		ShowBanner();
 	}

@@ -87,11 +87,10 @@ public class ObjectiveSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     {
       for (int i = 0; i < count; i++)
       {
-        GameObject emptyObject = Instantiate(objectiveMold) as GameObject;
-        emptyObject.transform.parent = contentParent.transform;
+        GameObject objective = Instantiate(objectiveMold) as GameObject;
+        objective.transform.parent = contentParent.transform;
         
-		Objective op = emptyObject.GetComponent<Objective>();
-        objectivePackages.Add(op);
+        objectivePackages.Add(objective.GetComponent<Objective>());
       }
     }
 

@@ -139,8 +139,7 @@ public class OriginalPackageSceneHandler : MonoBehaviour, IHandlerBase, IGameSce
           GameObject package = Instantiate(packageMold) as GameObject;
           package.transform.parent = contentParent.transform;
           
-		  PackageRow op = package.GetComponent<PackageRow>();
-          originalPackages.Add(op);
+          originalPackages.Add(package.GetComponent<PackageRow>());
         }
     }
 	

@@ -90,8 +90,7 @@ public class SettingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	{
 		Sound.Play( "sfx3-btn-next", 1.0f, 1.0f, false );
 
-		float volumn = sound.IsOn ? 1.0f : 0.0f;
-		AudioListener.volume = volumn;
+		AudioListener.volume = sound.IsOn ? 1.0f : 0.0f;
 
 		DataContainer<Data.Root>.Data.options.record.sfx = sound.IsOn;
 		DataContainer<Data.Root>.Data.options.SaveContext( );

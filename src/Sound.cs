@@ -3,14 +3,14 @@
 /// </summary>
 public static class Sound
 {
-	static BMSound initialized;
+	static BMSound initializedSound;
 
 	public static void Play(string name, float volume = 1.0f, float pitch = 1.0f, bool loop = false)
 	{
 		BMSound sound = BMSound.Instance;
-		if (initialized != sound)
+		if (initializedSound != sound)
 		{
-			initialized = sound;
+			initializedSound = sound;
 			sound.Initialize();
 		}
 		sound.Play(name, volume, loop);
