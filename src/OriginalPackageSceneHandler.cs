@@ -120,7 +120,7 @@ public class OriginalPackageSceneHandler : MonoBehaviour, IHandlerBase, IGameSce
     }
 
     /// <summary>
-    /// Reached from Package.OnClick_Self through SendMessage. The package must be stored before the
+    /// Reached from PackageRow.OnClick_Self through SendMessage. The package must be stored before the
     /// scene change so the level scene can read it.
     /// </summary>
     public void OnClick_package(PackageRow package)
