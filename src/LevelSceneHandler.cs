@@ -193,12 +193,12 @@ public class LevelSceneHandler : MonoBehaviour, IScrollPage, IScrollLevel, IHand
     void SetCrossPromotion() {
         // The two promotion slots get the modes other than the current one. If the current mode is
         // not in the list, CLASSIC and BRANCH are used.
-        System.Collections.Generic.List<PUZZLE_MODE> testList = new System.Collections.Generic.List<PUZZLE_MODE>() { PUZZLE_MODE.CLASSIC, PUZZLE_MODE.BRANCH, PUZZLE_MODE.BRIDGE };
-        testList.Remove(PackageHelper.currentMode);
+        System.Collections.Generic.List<PUZZLE_MODE> modeList = new System.Collections.Generic.List<PUZZLE_MODE>() { PUZZLE_MODE.CLASSIC, PUZZLE_MODE.BRANCH, PUZZLE_MODE.BRIDGE };
+        modeList.Remove(PackageHelper.currentMode);
 
-        apps[0].mode = testList[0];
+        apps[0].mode = modeList[0];
         apps[0].Reset();
-        apps[1].mode = testList[1];
+        apps[1].mode = modeList[1];
         apps[1].Reset();
         
         initialized = true;

@@ -185,9 +185,8 @@ public class PuzzleData
 				if(cell.listStartHole.Count <= 0)
 					continue;
 
-				int	startCount	= 0;
 				cell.bg.color	= new Color(startHole.color.r, startHole.color.g, startHole.color.b, 0.25f);
-				if(show == false && startCount == 0)
+				if(show == false)
 					cell.bg.GetComponent<BMThemeSprite>().ResetTheme();
 			}
 		}
